@@ -1,0 +1,13 @@
+using DorveRix.ZaldaTor.Utils.Delegates;
+
+namespace DorveRix.ZaldaTor.Controller
+{
+    public interface IPauseTracker
+    {
+        void TrackEvent(LongDelegate pauseConsumer);
+
+        void SetTimeOflastEventToNow();
+
+        void Reset();
+    }
+}

@@ -1,0 +1,7 @@
+namespace DorveRix.ZaldaTor.Controller.Commands
+{
+    public interface ICommand
+    {
+        void Do();
+    }
+}

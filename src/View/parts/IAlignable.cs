@@ -1,0 +1,8 @@
+namespace DorveRix.ZaldaTor.View
+{
+    public interface IAlignable
+    {
+        int[] AlignementValues { get; set; }
+
+    }
+}

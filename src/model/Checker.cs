@@ -1,0 +1,7 @@
+namespace DorveRix.ZaldaTor.Model
+{
+    public interface Checker<T>
+    {
+        CheckResult Check(T value);
+    }
+}
