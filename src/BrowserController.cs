@@ -215,6 +215,49 @@ namespace DorveRix.ZaldaTor.Controller {
       _exception = e.Exception;
     }
 
+    public void AnswerAlert() {
+      answerPopup("alert", "function () { }");
+    }
+
+    public void AnswerConfirm(bool confirm) {
+      answerPopup("confirm", "function () { return " + (confirm ? "true" : "false") + "; }");
+    }
+
+    public void AnswerPrompt(string text) {
+      string answer = _variableManager.ReplacePlaceholders(text ?? "").Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n");
+      answerPopup("prompt", "function () { return '" + answer + "'; }");
+    }
+
+    /// <summary>
+    /// Replaces the page's JavaScript popup function (window.alert, .confirm or .prompt) in the current page
+    /// and its frames by the given function, which answers the popup.
+    /// </summary>
+    private void answerPopup(string popupFunction, string answeringFunction) {
+      checkBrowserOpen();
+      log.Debug("Answering " + popupFunction + " with " + answeringFunction);
+      replaceFunction(_mainForm.CurrentWebBrowser.Document, "window." + popupFunction + " = " + answeringFunction);
+    }
+
+    private void replaceFunction(System.Windows.Forms.HtmlDocument document, string script) {
+      if (document == null) {
+        return;
+      }
+      System.Windows.Forms.HtmlElementCollection heads = document.GetElementsByTagName("head");
+      if (heads.Count > 0) {
+        System.Windows.Forms.HtmlElement scriptElement = document.CreateElement("script");
+        ((mshtml.IHTMLScriptElement)scriptElement.DomElement).text = script;
+        heads[0].AppendChild(scriptElement);
+      }
+      foreach (System.Windows.Forms.HtmlWindow frame in document.Window.Frames) {
+        try {
+          replaceFunction(frame.Document, script);
+        }
+        catch (UnauthorizedAccessException uae) {
+          log.Debug("Ignoring UnauthorizedAccessException (frame of another domain): " + uae.Message);
+        }
+      }
+    }
+
     public void StopWaiting() {
       _shouldStop = true;
     }

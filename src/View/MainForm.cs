@@ -731,7 +731,14 @@ namespace DorveRix.ZaldaTor.View
 
             log.Info("Creating new browser session ...");
 
-            InternetSetOption(IntPtr.Zero, INTERNET_OPTION_END_BROWSER_SESSION, IntPtr.Zero, 0);
+            try
+            {
+                InternetSetOption(IntPtr.Zero, INTERNET_OPTION_END_BROWSER_SESSION, IntPtr.Zero, 0);
+            }
+            catch (DllNotFoundException e)
+            {
+                log.Info("No WinINet session to end on this system: " + e.Message);
+            }
         }
 
         public void SelectWindow(int windowIndex)

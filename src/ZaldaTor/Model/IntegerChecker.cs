@@ -12,7 +12,7 @@ namespace DorveRix.ZaldaTor.Model
 		private int _minValue;
 		private int _maxValue;
 
-		public IntegerChecker(bool allowEmptyInput, int? minValue, int? maxValue)
+		public IntegerChecker(bool allowEmptyInput, int? minValue, int? maxValue = null)
 		{
 			_minValue = null != minValue ? minValue.Value : int.MinValue;
 			_maxValue = null != maxValue ? maxValue.Value : int.MaxValue;

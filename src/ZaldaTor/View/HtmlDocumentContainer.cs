@@ -6,7 +6,7 @@ using DorveRix.ZaldaTor.Model;
 using DorveRix.ZaldaTor.Utils;
 using log4net;
 using mshtml;
-using DorveRix.ZaldaTor.Exceptions.BrowserExceptionInfos;
+using static DorveRix.ZaldaTor.Exceptions.BrowserExceptionInfos;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using System.Drawing;

@@ -19,13 +19,45 @@ namespace DorveRix.ZaldaTor.Utils
             }
         }
 
+        /// <summary>
+        /// Adds the OK and Cancel buttons to the bottom right of a dialog.
+        /// </summary>
+        public static Button AddDialogButtons(Form dialog, string okText, string cancelText)
+        {
+            Button okButton = new Button();
+            okButton.Text = okText;
+            okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            okButton.Location = new System.Drawing.Point(dialog.ClientSize.Width - 2 * (okButton.Width + 8), dialog.ClientSize.Height - okButton.Height - 8);
+            dialog.Controls.Add(okButton);
+            dialog.AcceptButton = okButton;
+
+            Button cancelButton = new Button();
+            cancelButton.Text = cancelText;
+            cancelButton.DialogResult = DialogResult.Cancel;
+            cancelButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            cancelButton.Location = new System.Drawing.Point(dialog.ClientSize.Width - cancelButton.Width - 8, okButton.Top);
+            dialog.Controls.Add(cancelButton);
+            dialog.CancelButton = cancelButton;
+
+            dialog.FormBorderStyle = FormBorderStyle.FixedDialog;
+            dialog.StartPosition = FormStartPosition.CenterParent;
+            dialog.MinimizeBox = false;
+            dialog.MaximizeBox = false;
+            dialog.ShowInTaskbar = false;
+            return okButton;
+        }
+
         public static void InitializeTransactionListView(ListView listView, ITextProvider textProvider)
         {
+            listView.View = System.Windows.Forms.View.Details;
+            listView.FullRowSelect = true;
+            listView.MultiSelect = false;
             listView.Columns.Clear();
             listView.Columns.Add(textProvider.GetText("property_name"), 216, HorizontalAlignment.Left);
             listView.Columns.Add(textProvider.GetText("property_state"), 90, HorizontalAlignment.Left);
             listView.Columns.Add(textProvider.GetText("property_stepCount"), 50, HorizontalAlignment.Right);
             listView.Columns.Add(textProvider.GetText("property_creationDate"), 130, HorizontalAlignment.Right);
+            listView.Columns.Add(textProvider.GetText("property_editDate"), 130, HorizontalAlignment.Right);
             listView.StateImageList = new System.Windows.Forms.ImageList();
             listView.StateImageList.Images.Add(DorveRix.ZaldaTor.resources.images.transaction_notRun);
             listView.StateImageList.Images.Add(DorveRix.ZaldaTor.resources.images.transaction_run);
@@ -43,6 +75,7 @@ namespace DorveRix.ZaldaTor.Utils
                 item.SubItems.Add((transaction.Run) ? textProvider.GetText("general_monitoring") : textProvider.GetText("general_draft"));
                 item.SubItems.Add(transaction.StepCount.ToString());
                 item.SubItems.Add(transaction.CreationDate.Value.ToString());
+                item.SubItems.Add(transaction.EditDate.Value.ToString());
                 listView.Items.Add(item);
             }
         }

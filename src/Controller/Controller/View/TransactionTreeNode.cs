@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using DorveRix.ZaldaTor.Model.TransactionSteps;
 using DorveRix.ZaldaTor.Utils;
 using DorveRix.ZaldaTor.Controller;
-using DorveRix.ZaldaTor.Controller.TransactionSteps;
 using DorveRix.ZaldaTor.resources;
 using System.Drawing;
 using DorveRix.ZaldaTor.Model;

@@ -3,7 +3,6 @@ using DorveRix.ZaldaTor.Model.TransactionSteps;
 using System.Collections.Generic;
 using DorveRix.ZaldaTor.Utils;
 using DorveRix.ZaldaTor.Controller;
-using DorveRix.ZaldaTor.Controller.TransactionSteps;
 using DorveRix.ZaldaTor.resources;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,6 +1,7 @@
 using System;
 using DorveRix.ZaldaTor.Model;
 using DorveRix.ZaldaTor.Utils;
+using DorveRix.ZaldaTor.Controller.Commands;
 using System.Xml.XPath;
 using System.Windows.Forms;
 

@@ -37,7 +37,7 @@ namespace DorveRix.ZaldaTor.Controller {
 
         [Test]
         public void TestPlaySunshine1Step() {
-            _transactionSession.Transaction.Add(_transactionStepMock1.Object);
+            _transactionSession.Transaction.Add(_transactionStepMock1.Object, null);
             _player.preparePlay(_transactionSession);
             _player.playImpl();
             Assert.AreEqual(StepPlayer.PlayStatus.SUCCESS, _playbackResultContainer1.Content);
@@ -46,7 +46,7 @@ namespace DorveRix.ZaldaTor.Controller {
 
         [Test]
         public void TestStepPlaySunshine1Step() {
-            _transactionSession.Transaction.Add(_transactionStepMock1.Object);
+            _transactionSession.Transaction.Add(_transactionStepMock1.Object, null);
             _player.preparePlay(_transactionSession);
             _player.playCurrentStepImpl();
             _browserControllerMock.Verify(mock => mock.Play(It.IsAny<StepPlayer>()), Times.Exactly(1));
@@ -56,8 +56,8 @@ namespace DorveRix.ZaldaTor.Controller {
 
         [Test]
         public void TestPlaySunshine2Steps() {
-            _transactionSession.Transaction.Add(_transactionStepMock1.Object);
-            _transactionSession.Transaction.Add(_transactionStepMock2.Object);
+            _transactionSession.Transaction.Add(_transactionStepMock1.Object, null);
+            _transactionSession.Transaction.Add(_transactionStepMock2.Object, null);
             _player.preparePlay(_transactionSession);
             _player.playImpl();
             _browserControllerMock.Verify(mock => mock.Play(It.IsAny<StepPlayer>()), Times.Exactly(2));
@@ -67,8 +67,8 @@ namespace DorveRix.ZaldaTor.Controller {
         
         [Test]
         public void TestStepPlaySunshine2Steps() {
-            _transactionSession.Transaction.Add(_transactionStepMock1.Object);
-            _transactionSession.Transaction.Add(_transactionStepMock2.Object);
+            _transactionSession.Transaction.Add(_transactionStepMock1.Object, null);
+            _transactionSession.Transaction.Add(_transactionStepMock2.Object, null);
             _player.preparePlay(_transactionSession);
             _player.playCurrentStepImpl();
             _transactionStepMock2.Verify(mock => mock.Play(_browserControllerMock.Object), Times.Exactly(0));
@@ -80,7 +80,7 @@ namespace DorveRix.ZaldaTor.Controller {
         public void TestPlayException() {
             System.Exception someException = new System.Exception("Kapott!");
             _browserControllerMock.Setup(mock => mock.Play(It.IsAny<StepPlayer>())).Throws(someException);
-            _transactionSession.Transaction.Add(_transactionStepMock1.Object);
+            _transactionSession.Transaction.Add(_transactionStepMock1.Object, null);
             ZaldaTorException ex = new ZaldaTorException(someException);
             _browserControllerMock.Setup(mock => mock.AttachBrowserExceptionInfos(someException, 1, true)).Returns(ex);
             _player.preparePlay(_transactionSession);

@@ -17,6 +17,20 @@ namespace DorveRix.ZaldaTor.Controller {
         private Mock<TransactionStepFactory> _transactionStepFactoryMock;
         private Mock<TransactionSession> _transactionSessionMock;
         private Mock<IPauseTracker> _pauseTrackerMock;
+
+        [SetUp]
+        public void SetUp() {
+            _applicationControllerMock = new Mock<ApplicationController>();
+            _commandMock = new Mock<CreateNewStepCommand>();
+            _transactionStepMock = new Mock<TransactionStep>();
+            _commandFactoryMock = new Mock<CommandFactory>();
+            _commandFactoryMock.Setup(mock => mock.CreateNewStepCommand(_transactionStepMock.Object)).Returns(_commandMock.Object);
+            _transactionStepFactoryMock = new Mock<TransactionStepFactory>();
+            _transactionStepFactoryMock.Setup(mock => mock.CreateOpenUrlStep(null, "url")).Returns(_transactionStepMock.Object);
+            _transactionSessionMock = new Mock<TransactionSession>();
+            _pauseTrackerMock = new Mock<IPauseTracker>();
+            _recorder = new Recorder(_applicationControllerMock.Object.AddCommandToQueue, _commandFactoryMock.Object, _transactionStepFactoryMock.Object, _pauseTrackerMock.Object);
+        }
         
         [Test]
         public void TestRecordActionStateNotSet() {

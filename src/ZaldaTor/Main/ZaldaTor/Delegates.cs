@@ -3,10 +3,8 @@ using DorveRix.ZaldaTor.Model;
 using DorveRix.ZaldaTor.Exceptions;
 using DorveRix.ZaldaTor.Controller;
 
-namespace DorveRix.ZaldaTor
+namespace DorveRix.ZaldaTor.Utils.Delegates
 {
-    public class Delegates
-    {
         public delegate void NoArgumentDelegate();
         public delegate void PlayStepDelegate(IBrowserController browserController);
         public delegate bool ConditionalDelegate();
@@ -15,5 +13,4 @@ namespace DorveRix.ZaldaTor
         public delegate void StringDelegate(String str);
         public delegate void BrowserExceptionInfosDelegate(BrowserExceptionInfos browserExceptionInfos);
         public delegate void ElementIdentifierAndHitnumberDelegate(ElementIdentifier elementIdentifier, int hitNumber);
-    }
 }

@@ -6,7 +6,6 @@ using DorveRix.ZaldaTor.Controller;
 using DorveRix.ZaldaTor.Model;
 using DorveRix.ZaldaTor.resources;
 using DorveRix.ZaldaTor.Model.TransactionSteps;
-using DorveRix.ZaldaTor.Controller.TransactionSteps;
 using DorveRix.ZaldaTor.View;
 using DorveRix.ZaldaTor.Utils;
 

@@ -66,10 +66,10 @@ namespace DorveRix.ZaldaTor.Utils {
         {
             _resourceManagers = new List<ResourceManager>();
             _cultureInfos = new List<CultureInfo>();
-            _resourceManagers.Insert((int)Program.Language.German, german.ResourceManager);
-            _cultureInfos.Insert((int)Program.Language.German, german.Culture);
-            _resourceManagers.Insert((int)Program.Language.English, english.ResourceManager);
-            _cultureInfos.Insert((int)Program.Language.English, english.Culture);
+            _resourceManagers.Insert((int)Program.Language.DE, german.ResourceManager);
+            _cultureInfos.Insert((int)Program.Language.DE, german.Culture);
+            _resourceManagers.Insert((int)Program.Language.EN, english.ResourceManager);
+            _cultureInfos.Insert((int)Program.Language.EN, english.Culture);
             SetLanguage(language);
         }
 

@@ -19,7 +19,7 @@ namespace DorveRix.ZaldaTor.Controller
             Reset();
         }
 
-        public virtual void TrackEvent(Delegates.LongDelegate pauseConsumer) {
+        public virtual void TrackEvent(Utils.Delegates.LongDelegate pauseConsumer) {
             lock(lastEventSemphore)
             {
                 long ticksNow = DateTime.Now.Ticks;
