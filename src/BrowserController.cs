@@ -235,27 +235,7 @@ namespace DorveRix.ZaldaTor.Controller {
     private void answerPopup(string popupFunction, string answeringFunction) {
       checkBrowserOpen();
       log.Debug("Answering " + popupFunction + " with " + answeringFunction);
-      replaceFunction(_mainForm.CurrentWebBrowser.Document, "window." + popupFunction + " = " + answeringFunction);
-    }
-
-    private void replaceFunction(System.Windows.Forms.HtmlDocument document, string script) {
-      if (document == null) {
-        return;
-      }
-      System.Windows.Forms.HtmlElementCollection heads = document.GetElementsByTagName("head");
-      if (heads.Count > 0) {
-        System.Windows.Forms.HtmlElement scriptElement = document.CreateElement("script");
-        ((mshtml.IHTMLScriptElement)scriptElement.DomElement).text = script;
-        heads[0].AppendChild(scriptElement);
-      }
-      foreach (System.Windows.Forms.HtmlWindow frame in document.Window.Frames) {
-        try {
-          replaceFunction(frame.Document, script);
-        }
-        catch (UnauthorizedAccessException uae) {
-          log.Debug("Ignoring UnauthorizedAccessException (frame of another domain): " + uae.Message);
-        }
-      }
+      _mainForm.CurrentWebBrowser.RootDocumentContainer.RunScript("window." + popupFunction + " = " + answeringFunction);
     }
 
     public void StopWaiting() {

@@ -79,7 +79,7 @@ namespace DorveRix.ZaldaTor.Controller
         public void TestBatchCrashesWithoutTransactionFile()
         {
             string output;
-            Assert.AreEqual(10, TestSupport.RunProgram(string.Format("-b -t \"{0}\" -r \"{1}\" -l \"{2}\"", Path.Combine(_dir, "missing.xml"), resultFile, _dir), out output), output);
+            Assert.AreEqual(10, runBatch(Path.Combine(_dir, "missing.xml"), "", out output), output);
             StringAssert.StartsWith("Transaction CRASH - FileNotFoundException", output);
             StringAssert.Contains("FileNotFoundException", readResult().SelectSingleNode("/Result/Exception").InnerText);
             Assert.IsNotEmpty(Directory.GetFiles(_dir, "*.log"), "the log of a crash stays");
@@ -104,6 +104,11 @@ namespace DorveRix.ZaldaTor.Controller
         {
             string transactionFile = Path.Combine(_dir, "transaction.xml");
             File.WriteAllText(transactionFile, "<Transaction>" + transactionProperties + "<TransactionSteps>" + steps + "</TransactionSteps></Transaction>");
+            return runBatch(transactionFile, options, out output);
+        }
+
+        private int runBatch(string transactionFile, string options, out string output)
+        {
             return TestSupport.RunProgram(string.Format("-b -t \"{0}\" -r \"{1}\" -l \"{2}\" {3}", transactionFile, resultFile, _dir, options), out output);
         }
 

@@ -100,7 +100,7 @@ namespace DorveRix.ZaldaTor.View
 
             public void NewWindow2(ref object ppDisp, ref bool cancel)
             {
-                ppDisp = _browser.createWindow();
+                ppDisp = _browser._windowCreator();
             }
 
             public void NewWindow3(ref object ppDisp, ref bool cancel, uint flags, string urlContext, string url)
@@ -238,11 +238,6 @@ namespace DorveRix.ZaldaTor.View
             {
                 WebsiteCompleted(this, new WebsiteCompletedEventArgs(timeTakenMs));
             }
-        }
-
-        private object createWindow()
-        {
-            return _windowCreator();
         }
 
         private void closeOwnTab()

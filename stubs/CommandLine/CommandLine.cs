@@ -1,7 +1,9 @@
 // Stand-in for the command line parser library CommandLineParser 1.x, written from
 // ZaldaTor's use of it: only the members that Program calls.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace CommandLine
@@ -101,17 +103,29 @@ namespace CommandLine
             return false;
         }
 
-        internal static FieldInfo FindOption(object options, string shortName, string longName)
+        private static FieldInfo FindOption(object options, string shortName, string longName)
+        {
+            foreach (KeyValuePair<FieldInfo, OptionAttribute> option in OptionFields(options))
+            {
+                if ((shortName != null && shortName == option.Value.ShortName) || (longName != null && longName == option.Value.LongName))
+                {
+                    return option.Key;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The fields of the options object that carry OptionAttribute, with their attribute.</summary>
+        internal static IEnumerable<KeyValuePair<FieldInfo, OptionAttribute>> OptionFields(object options)
         {
             foreach (FieldInfo field in options.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 OptionAttribute option = (OptionAttribute)Attribute.GetCustomAttribute(field, typeof(OptionAttribute));
-                if (option != null && ((shortName != null && shortName == option.ShortName) || (longName != null && longName == option.LongName)))
+                if (option != null)
                 {
-                    return field;
+                    yield return new KeyValuePair<FieldInfo, OptionAttribute>(field, option);
                 }
             }
-            return null;
         }
     }
 }
@@ -150,13 +164,8 @@ namespace CommandLine.Text
         /// <summary>Lists each option of the options object: short name, long name and help text.</summary>
         public void AddOptions(object options)
         {
-            foreach (FieldInfo field in options.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            foreach (OptionAttribute option in CommandLineParser.OptionFields(options).Select(pair => pair.Value))
             {
-                OptionAttribute option = (OptionAttribute)Attribute.GetCustomAttribute(field, typeof(OptionAttribute));
-                if (option == null)
-                {
-                    continue;
-                }
                 _text.AppendLine();
                 _text.AppendFormat("  -{0}, --{1}", option.ShortName, option.LongName);
                 _text.AppendLine();

@@ -113,16 +113,43 @@ namespace DorveRix.ZaldaTor.View
 
                     if (head.InnerText != null && !head.InnerText.Contains(overrideAlert))
                     {
-                        HtmlElement scriptElem = _content.CreateElement("script");
-                        IHTMLScriptElement scriptDOM = (IHTMLScriptElement)scriptElem.DomElement;
-
-                        scriptDOM.text = overrideAlert;
-                        head.AppendChild(scriptElem);
+                        appendScript(head, overrideAlert);
                     }
                 }
             }
         }
         
+
+        private void appendScript(HtmlElement head, string script)
+        {
+            HtmlElement scriptElem = _content.CreateElement("script");
+            IHTMLScriptElement scriptDOM = (IHTMLScriptElement)scriptElem.DomElement;
+
+            scriptDOM.text = script;
+            head.AppendChild(scriptElem);
+        }
+
+
+        /// <summary>
+        /// Runs the given javascript in this document and all of its subframes.
+        /// </summary>
+        /// <param name="script"></param>
+        public void RunScript(string script)
+        {
+            if (_content != null)
+            {
+                HtmlElementCollection heads = _content.GetElementsByTagName("head");
+                if (heads.Count > 0)
+                {
+                    appendScript(heads[0], script);
+                }
+            }
+            foreach (HtmlDocumentContainer htmlDocumentContainer in _subFrames)
+            {
+                htmlDocumentContainer.RunScript(script);
+            }
+        }
+
 
         private void registerClickListeners()
         {
