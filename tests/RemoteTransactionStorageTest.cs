@@ -105,6 +105,35 @@ namespace DorveRix.ZaldaTor.Controller
         }
 
         [Test]
+        public void TestCancelledLoginWhileOpeningLoadsNothing()
+        {
+            saveAs("Erste", 2);
+            _context.CommandExecutor(_context.CommandFactory.CreateCreateNewEmptySessionTransactionCommand());
+            TestSupport.WaitUntil(() => session.Transaction.IsEmpty);
+
+            using (new TestSupport.DialogAnswerer(dialog =>
+            {
+                if (dialog is OpenTransactionDialog)
+                {
+                    // the server restarts and forgets the session, so loading the chosen transaction asks for the login again
+                    int port = new Uri(_serverUrl).Port;
+                    _server.Kill();
+                    _server.WaitForExit();
+                    _server = TestSupport.StartServer(USER, PASSWORD, _dataDir, out _serverUrl, port);
+                    answer(dialog, "Erste");
+                }
+                else
+                {
+                    ((Button)dialog.CancelButton).PerformClick();
+                }
+            }))
+            {
+                _context.TransactionStorageManager.LoadTransaction();
+            }
+            Assert.IsTrue(session.Transaction.IsEmpty);
+        }
+
+        [Test]
         public void TestDeleteInTheOpenDialogRemovesTheTransaction()
         {
             saveAs("Erste", 1);

@@ -32,13 +32,16 @@ namespace DorveRix.ZaldaTor
             }
         }
 
-        /// <summary>Starts the Watchdog24 stand-in on a free port of this machine; returns its URL.</summary>
-        public static Process StartServer(string user, string password, string dataDir, out string url)
+        /// <summary>Starts the Watchdog24 stand-in on the given port, or a free one, of this machine; returns its URL.</summary>
+        public static Process StartServer(string user, string password, string dataDir, out string url, int port = 0)
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            if (port == 0)
+            {
+                TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+            }
             Process server = start("python3", string.Format("\"{0}\" --port {1} --user {2} --password {3} --data \"{4}\"",
                 Path.Combine(RepositoryRoot, "stubs", "wds24", "wds24_server.py"), port, user, password, dataDir));
             url = "http://127.0.0.1:" + port + "/";

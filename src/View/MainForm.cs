@@ -561,6 +561,11 @@ namespace DorveRix.ZaldaTor.View
         {
             log.Debug("Closing tab '" + tabIndex + "' (0-based) ...");
 
+            // the selected tab keeps its browser when a tab before it closes: only its index moves
+            if (tabIndex < _browserTabControlSeletedIndex)
+            {
+                _browserTabControlSeletedIndex--;
+            }
             _browserTabControl.Controls.RemoveAt(tabIndex);
 
             ZaldatorWebBrowser closeMe = _browserControls[tabIndex];
@@ -726,6 +731,7 @@ namespace DorveRix.ZaldaTor.View
                 webBrowser.Dispose();
             }
             _browserControls.Clear();
+            _browserTabControlSeletedIndex = null;
 
             _addressTextBox.Clear();
 

@@ -460,6 +460,10 @@ namespace DorveRix.ZaldaTor.Remote
 			parameters.Add(ID_ELEMENT_NAME, id);
 
 			XmlNode transactionResponseNode = makeSG24RequestWithLogin(COMMAND_GET_TRANSACTION, parameters);
+			if(null == transactionResponseNode)
+			{
+				return null;
+			}
 			XmlNode transactionNode = getChildNode(transactionResponseNode, TRANSACTION_ELEMENT_NAME, true, false);
 
 			XmlNode idNode = getChildNode(transactionNode, ID_ELEMENT_NAME, true, true);

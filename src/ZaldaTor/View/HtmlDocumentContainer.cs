@@ -111,7 +111,7 @@ namespace DorveRix.ZaldaTor.View
                     HtmlElement head = heads[0];
                     String overrideAlert = "window.alert = function () { }";
 
-                    if (head.InnerText != null && !head.InnerText.Contains(overrideAlert))
+                    if (head.InnerText == null || !head.InnerText.Contains(overrideAlert))
                     {
                         appendScript(head, overrideAlert);
                     }
@@ -573,10 +573,19 @@ namespace DorveRix.ZaldaTor.View
                 textChecked = false;
             }
 
+            // an exclusion holds only if it holds in every frame, the other checks if they hold in any frame
+            bool exclusion = "exclusion".Equals(checkType);
             foreach (HtmlDocumentContainer htmlDocumentContainer in _subFrames)
             {
-                textChecked |= htmlDocumentContainer.Check(checkType, value);
-                if (textChecked)
+                if (exclusion)
+                {
+                    textChecked &= htmlDocumentContainer.Check(checkType, value);
+                }
+                else
+                {
+                    textChecked |= htmlDocumentContainer.Check(checkType, value);
+                }
+                if (textChecked != exclusion)
                 {
                     break;
                 }

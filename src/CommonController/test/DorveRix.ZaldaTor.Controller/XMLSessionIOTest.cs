@@ -120,5 +120,18 @@ namespace DorveRix.ZaldaTor.Controller {
             _idProviderMock.Verify(mock => mock.MarkUsed(1));
         }
         
+        [Test]
+        public void TestWriteTransactionResultOfStepNotRun() {
+            TransactionSession session = new TransactionSession();
+            session.Transaction.Add(_transactionStepFactory.CreatePauseStep(100), null);
+            MemoryStream outStream = new MemoryStream();
+
+            _xmlSessionIO.WriteTransactionResult(session, outStream, DateTime.Now, 0, null);
+
+            System.Xml.XmlDocument result = new System.Xml.XmlDocument();
+            result.Load(new MemoryStream(outStream.ToArray()));
+            Assert.AreEqual("NOK", result.SelectSingleNode("/Result/OverallResult").InnerText);
+            Assert.AreEqual("-1", result.SelectSingleNode("/Result/Steps/Step/ResultCode").InnerText);
+        }
     }
 }

@@ -227,7 +227,7 @@ namespace DorveRix.ZaldaTor.View
 
         void TransactionTreeView_KeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode.Equals(Keys.Delete)) {
+            if (_allowModification && e.KeyCode.Equals(Keys.Delete)) {
                 DeleteSelectedNode();
             }
         }

@@ -45,8 +45,11 @@ namespace DorveRix.ZaldaTor.Controller
 							TransactionMetadata transaction = _serverConnector.LoadTransaction(selected.Id);
 
 							// Hier einen StreamWithMetadata mit Informationen des Servers zurückgeben.
-							string definition = transaction.Definition;
-							result = new StreamWithMetadata(transaction, new MemoryStream(_serverConnector.Encoding.GetBytes(definition)));
+							if (transaction != null)
+							{
+								string definition = transaction.Definition;
+								result = new StreamWithMetadata(transaction, new MemoryStream(_serverConnector.Encoding.GetBytes(definition)));
+							}
 						}
 						break;
 				}

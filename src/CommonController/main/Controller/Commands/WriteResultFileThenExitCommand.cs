@@ -33,7 +33,7 @@ namespace DorveRix.ZaldaTor.Controller.Commands {
             try {
                 transactionDurationMs = TransactionSessionGetter().Transaction.GetTimeTakenMs();
                 log.Info("Writing result file ...");
-                using (var stream = File.OpenWrite(_resultFile)) {
+                using (var stream = File.Create(_resultFile)) {
                     _sessionIo.WriteTransactionResult(TransactionSessionGetter(), stream, _startTime, transactionDurationMs, _exception);
                 }
                 log.Info("Batch finished!");

@@ -28,6 +28,7 @@ namespace DorveRix.ZaldaTor.Model.TransactionSteps
             {
                 switch(_state)
                 {
+                    case null:
                     case RunState.NOT_RUN:
                     case RunState.RUNNING:
                         return -1;
