@@ -52,17 +52,17 @@ namespace DorveRix.ZaldaTor {
         /// </summary>
         /// <param name="propertyList">the list of properties that is extended with the element-based properties</param>
         public static void AddElementProperties(IList<Property> propertyList) {
-            propertyList.Add(new AtomicProperty<String>("transactionStepProperty_tag_name", "", new PeacefulChecker<String>()));
+            propertyList.Add(new AtomicProperty<String>(PropertyKeys.TransactionStepProperty_tag_name, "", new PeacefulChecker<String>()));
             propertyList.Add(
-                new AtomicProperty<String>("transactionStepProperty_elementContains", "", new PeacefulChecker<String>()));
+                new AtomicProperty<String>(PropertyKeys.TransactionStepProperty_elementContains, "", new PeacefulChecker<String>()));
             propertyList.Add(
-                new AtomicProperty<String>("transactionStepProperty_hitNumber", "1", new IntegerChecker(true, 1, null)));
+                new AtomicProperty<String>(PropertyKeys.TransactionStepProperty_hitNumber, "1", new IntegerChecker(true, 1, null)));
 
             // the attribute property is a special property supporting a variable number of contained attributes/value pairs
-            ComposedProperty attribute = new ComposedProperty("transactionStepProperty_attribute");
-            attribute.ContainedProperties.Add(new AtomicProperty<String>("transactionStepProperty_attributeName", "", new PeacefulChecker<string>()));
-            attribute.ContainedProperties.Add(new AtomicProperty<String>("transactionStepProperty_value", "", new PeacefulChecker<string>()));
-            propertyList.Add(new MultipliableProperty("transactionStepProperty_attributes", attribute));
+            ComposedProperty attribute = new ComposedProperty(PropertyKeys.TransactionStepProperty_attribute);
+            attribute.ContainedProperties.Add(new AtomicProperty<String>(PropertyKeys.TransactionStepProperty_attributeName, "", new PeacefulChecker<string>()));
+            attribute.ContainedProperties.Add(new AtomicProperty<String>(PropertyKeys.TransactionStepProperty_value, "", new PeacefulChecker<string>()));
+            propertyList.Add(new MultipliableProperty(PropertyKeys.TransactionStepProperty_attributes, attribute));
         }
 
         /// <summary>
@@ -91,9 +91,9 @@ namespace DorveRix.ZaldaTor {
             // use an ordinary hash map here (not a samll map), because it's i/o and therefore slow anyway
             IDictionary<string, string> ret = new Dictionary<string, string>();
             foreach (ComposedProperty attributeProperty in attributesProperty.ContainedProperties) {
-                string name = ((AtomicProperty<string>) attributeProperty.GetContainedProperty("transactionStepProperty_attributeName")).Value;
+                string name = ((AtomicProperty<string>) attributeProperty.GetContainedProperty(PropertyKeys.TransactionStepProperty_attributeName)).Value;
                 if (!StringUtil.IsEmpty(name)) {
-                    ret.Add(name, ((AtomicProperty<string>) attributeProperty.GetContainedProperty("transactionStepProperty_value")).Value);
+                    ret.Add(name, ((AtomicProperty<string>) attributeProperty.GetContainedProperty(PropertyKeys.TransactionStepProperty_value)).Value);
                 }
             }
             return ret;
@@ -115,8 +115,8 @@ namespace DorveRix.ZaldaTor {
                 }
                 ComposedProperty attributeProperty = (ComposedProperty) attributesProperty.ContainedProperties[index];
                 (
-                    (AtomicProperty<string>) attributeProperty.GetContainedProperty("transactionStepProperty_attributeName")).Value = attribute.Key;
-                ((AtomicProperty<string>) attributeProperty.GetContainedProperty("transactionStepProperty_value")).Value = attribute.Value;
+                    (AtomicProperty<string>) attributeProperty.GetContainedProperty(PropertyKeys.TransactionStepProperty_attributeName)).Value = attribute.Key;
+                ((AtomicProperty<string>) attributeProperty.GetContainedProperty(PropertyKeys.TransactionStepProperty_value)).Value = attribute.Value;
                 index++;
             }
 

@@ -110,7 +110,7 @@ namespace DorveRix.ZaldaTor.Controller {
       if (!checkResult) {
           throw new ZaldaTorException(
               ZaldaTorException.ErrorCode.CheckFailed
-            , new string[]{_textProvider.GetText("transactionStepProperty_choice_" + checkType), value}
+            , new string[]{_textProvider.GetText(PropertyKeys.TransactionStepProperty_choice_ + checkType), value}
             , "check '" + checkType + "' ging für '" + value + "' schief!");
       }
     }
@@ -176,21 +176,21 @@ namespace DorveRix.ZaldaTor.Controller {
       }
     }
 
-    private void runInGUIThread(Delegate dlegate) {
-      runInGUIThread(dlegate, new object[0]);
+    private void runInGUIThread(Delegate method) {
+      runInGUIThread(method, new object[0]);
     }
 
-    private void runInGUIThread(Delegate dlegate, object[] parameters) {
+    private void runInGUIThread(Delegate method, object[] parameters) {
       if (_mainForm.InvokeRequired) {
-        IAsyncResult invoke = _mainForm.BeginInvoke(dlegate, parameters);
+        IAsyncResult invoke = _mainForm.BeginInvoke(method, parameters);
         invoke.AsyncWaitHandle.WaitOne();
       }
       else {
-        dlegate.DynamicInvoke(parameters);
+        method.DynamicInvoke(parameters);
       }
     }
     
-    public ZaldaTorException AttachBrowserExceptionInfos(Exception e, long transactioStepId, bool useBeginInvoke) {
+    public ZaldaTorException AttachBrowserExceptionInfos(Exception e, long transactionStepId, bool useBeginInvoke) {
       ZaldaTorException zaldaTorException;
       if (e is ZaldaTorException) {
         zaldaTorException = (ZaldaTorException)e;
@@ -199,7 +199,7 @@ namespace DorveRix.ZaldaTor.Controller {
         zaldaTorException = new ZaldaTorException(e);
       }
       if (_mainForm.CurrentWebBrowser != null) {
-        zaldaTorException.BrowserExceptionInfos = new BrowserExceptionInfos(transactioStepId);
+        zaldaTorException.BrowserExceptionInfos = new BrowserExceptionInfos(transactionStepId);
         if (useBeginInvoke) {
           IAsyncResult invoke = _mainForm.BeginInvoke(new BrowserExceptionInfosDelegate(_mainForm.CurrentWebBrowser.FillExceptionInfos), new object[] {zaldaTorException.BrowserExceptionInfos});
           invoke.AsyncWaitHandle.WaitOne();

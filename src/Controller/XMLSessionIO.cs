@@ -349,12 +349,12 @@ namespace DorveRix.ZaldaTor.Controller
         {
             long id = long.Parse(transactionStepXml.SelectSingleNode(ID_TAG_NAME).InnerText.Trim());
             _idProvider.MarkUsed(id);
-            String rhinoId = transactionStepXml.SelectSingleNode(TYPE_TAG_NAME).InnerText.Trim();
+            String typeKey = transactionStepXml.SelectSingleNode(TYPE_TAG_NAME).InnerText.Trim();
 
-            TransactionStep result = _transactionStepFactory.CreateStepByType(id, rhinoId);
+            TransactionStep result = _transactionStepFactory.CreateStepByType(id, typeKey);
             if (result == null)
             {
-                throw new InvalidInputDocumentException(InvalidInputDocumentException.Cause.FORMAT_VESION_TOO_NEW, "Der Transaktionsschritttyp '" + rhinoId + "' ist in dieser Programmversion nicht bekannt!");
+                throw new InvalidInputDocumentException(InvalidInputDocumentException.Cause.FORMAT_VESION_TOO_NEW, "Der Transaktionsschritttyp '" + typeKey + "' ist in dieser Programmversion nicht bekannt!");
             }
 
             XmlNode propertiesXmlNode = transactionStepXml.SelectSingleNode(PROPERTIES_TAG_NAME);
@@ -590,13 +590,13 @@ namespace DorveRix.ZaldaTor.Controller
             stepElement.AppendChild(resultCodeElement);
 
             // navigateErrorCode
-            if ((step.ResultCode == 2) && (step.Exception != null) && (step.Exception.NavigateErrorStatusCode != null))
+            if ((step.ResultCode == (int)ZaldaTorException.ErrorCode.NavigateError) && (step.Exception != null) && (step.Exception.NavigateErrorStatusCode != null))
             {
                 XmlNode navigateErrorCodeElement = doc.CreateElement(NAVIGATE_ERROR_CODE_TAG_NAME);
                 navigateErrorCodeElement.InnerText = step.Exception.NavigateErrorStatusCode;
                 stepElement.AppendChild(navigateErrorCodeElement);
             }
-            else if ((step.ResultCode == 1) && (step.Exception != null))
+            else if ((step.ResultCode == (int)ZaldaTorException.ErrorCode.UnkownError) && (step.Exception != null))
             {
                 stepElement.AppendChild(createExceptionElement(step.Exception, doc));
             }

@@ -82,29 +82,29 @@ namespace DorveRix.ZaldaTor.Model {
         public TransactionStep CreateStepByType(long id, string type) {
             TransactionStep step = null;
 
-            if ("transactionStep_changeWindow".Equals(type)) {
-                step = CreateChangeWindowStep(new long?(id));
-            } else if ("transactionStep_check".Equals(type)) {
+            if (TransactionStepKeys.CHANGE_WINDOW_TYPE.Equals(type)) {
+                step = CreateChangeWindowStep(id);
+            } else if (TransactionStepKeys.CHECK_TYPE.Equals(type)) {
                 step = CreateCheckStep(id);
-            } else if ("transactionStep_closeWindow".Equals(type)) {
-                step = CreateCloseWindowStep(new long?(id));
-            } else if ("transactionStep_fillFormField".Equals(type)) {
+            } else if (TransactionStepKeys.CLOSE_WINDOW_TYPE.Equals(type)) {
+                step = CreateCloseWindowStep(id);
+            } else if (TransactionStepKeys.FILL_FORM_FIELD_TYPE.Equals(type)) {
                 step = CreateFillFormFieldStep(id);
-            } else if ("transactionStep_mouseClick".Equals(type)) {
+            } else if (TransactionStepKeys.MOUSE_CLICK_TYPE.Equals(type)) {
                 step = CreateMouseClickStep(id);
-            } else if ("transactionStep_openUrl".Equals(type)) {
+            } else if (TransactionStepKeys.OPEN_URL_TYPE.Equals(type)) {
                 step = CreateOpenUrlStep(id, null);
-            } else if ("transactionStep_parser".Equals(type)) {
+            } else if (TransactionStepKeys.PARSER_TYPE.Equals(type)) {
                 step = CreateParserStep(id);
-            } else if ("transactionStep_pause".Equals(type)) {
+            } else if (TransactionStepKeys.PAUSE_TYPE.Equals(type)) {
                 step = CreatePauseStep(id);
-            } else if ("transactionStep_stopWatch".Equals(type)) {
+            } else if (TransactionStepKeys.STOP_WATCH_TYPE.Equals(type)) {
                 step = CreateStopWatchStep(id);
-            } else if ("transactionStep_waitFor".Equals(type)) {
+            } else if (TransactionStepKeys.WAIT_FOR_TYPE.Equals(type)) {
                 step = CreateWaitForStep(id);
-            } else if ("transactionStep_popupHandler".Equals(type)) {
+            } else if (TransactionStepKeys.POPUP_HANDLER_TYPE.Equals(type)) {
                 step = CreatePopupHandlerStep(id);
-            } else if ("transactionStep_manualPause".Equals(type)) {
+            } else if (TransactionStepKeys.MANUAL_PAUSE_TYPE.Equals(type)) {
                 step = CreateManualPauseStep(id, 0);
             }
             return step;

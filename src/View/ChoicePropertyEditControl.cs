@@ -47,7 +47,7 @@ namespace DorveRix.ZaldaTor.View
         private EventHandler _selectionChangeCommittedHandler;
         private int _lastSelectedIndex;
 
-        public int[] AlignementValues
+        public int[] AlignmentValues
         {
             get
             {
@@ -82,14 +82,14 @@ namespace DorveRix.ZaldaTor.View
             _label.TabIndex = 0;
             _label.Text = TextProvider.GetText(_property.Key);
 
-            _comboBox.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
+            _comboBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             _comboBox.Location = new System.Drawing.Point(_label.Location.X + _label.Size.Width + 3, 4);
             _comboBox.Width = this.ClientSize.Width - _comboBox.Location.X - 3;
             _comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             foreach (string choiceValue in _property.ChoiceValues)
             {
                 _comboBox.Items.Add(textProvider.GetText(
-                    "transactionStepProperty_choice_" + choiceValue));
+                    PropertyKeys.TransactionStepProperty_choice_ + choiceValue));
             }
             _comboBox.SelectedIndex = _property.SelectedIndex;
             _lastSelectedIndex = _property.SelectedIndex;
@@ -107,14 +107,14 @@ namespace DorveRix.ZaldaTor.View
             foreach (var containedProperty in _property.ContainedProperties)
             {
                 var editControl = _editControlFactory.CreateEditControl(containedProperty);
-                editControl.ValueChanged += pec_ValueChanged;
+                editControl.ValueChanged += editControl_ValueChanged;
                 _rowLayouter.AddControl(editControl);
             }
 
             _rowLayouter.UpdateControlLocations();
         }
 
-        private void pec_ValueChanged(object sender, EventArgs eventArgs)
+        private void editControl_ValueChanged(object sender, EventArgs eventArgs)
         {
             raiseValueChanged();
         }

@@ -226,7 +226,7 @@ namespace DorveRix.ZaldaTor.View
         /// <param name="e"></param>
         private void cancelEnterKey(object sender, HtmlElementEventArgs e)
         {
-            if (e.KeyPressedCode == 13) // Code for enter
+            if (e.KeyPressedCode == (int)Keys.Enter)
             {
                 //cancel press enter button
                 e.ReturnValue = false;
@@ -424,7 +424,7 @@ namespace DorveRix.ZaldaTor.View
             {
                 iHtmlElement.click();   // important to use dom-element directly, because there might be javascript-listeners (onclick()) that would not be called otherwise
             }
-            catch (UnauthorizedAccessException)  // This can happen with html fuer non input elements that javascript functions has been triggered which load other pages.
+            catch (UnauthorizedAccessException)  // This can happen with html for non input elements that javascript functions has been triggered which load other pages.
             {
                 elementToClick.InvokeMember("click");
             }

@@ -56,7 +56,6 @@ namespace DorveRix.ZaldaTor.View
         {
             if (_allowModification)
             {
-                TreeView tv = (TreeView)sender;
                 e.Effect = DragDropEffects.Move;
             }
         }
@@ -91,17 +90,17 @@ namespace DorveRix.ZaldaTor.View
             ImageList imageList = new ImageList();
             imageList.ImageSize = new Size(18, 18);
             imageList.Images.Add(DorveRix.ZaldaTor.resources.images.run_error_18x18);
-            imageList.Images.Add("transactionStep_changeWindow", (Image)resources.GetObject("insertChangeWindowStepButton.Image"));
-            imageList.Images.Add("transactionStep_check", (Image)resources.GetObject("insertCheckStepButton.Image"));
-            imageList.Images.Add("transactionStep_closeWindow", (Image)resources.GetObject("insertCloseWindowStepButton.Image"));
-			imageList.Images.Add("transactionStep_fillFormField", (Image)resources.GetObject("insertFillFormStepButton.Image"));
-			imageList.Images.Add("transactionStep_mouseClick", (Image)resources.GetObject("insertMouseClickStepButton.Image")); 
-            imageList.Images.Add("transactionStep_openUrl", (Image)resources.GetObject("insertOpenUrlStepButton.Image"));
-			imageList.Images.Add("transactionStep_parser", (Image)resources.GetObject("insertParserStepButton.Image"));
-            imageList.Images.Add("transactionStep_pause", (Image)resources.GetObject("insertPauseStepButton.Image"));
-			imageList.Images.Add("transactionStep_stopWatch", (Image)resources.GetObject("insertStopWatchStepButton.Image"));
-			imageList.Images.Add("transactionStep_waitFor", (Image)resources.GetObject("insertWaitForButton.Image"));
-			imageList.Images.Add("transactionStep_manualPause", (Image)resources.GetObject("insertManualPauseButton.Image"));
+            imageList.Images.Add(TransactionStepKeys.CHANGE_WINDOW_TYPE, (Image)resources.GetObject("insertChangeWindowStepButton.Image"));
+            imageList.Images.Add(TransactionStepKeys.CHECK_TYPE, (Image)resources.GetObject("insertCheckStepButton.Image"));
+            imageList.Images.Add(TransactionStepKeys.CLOSE_WINDOW_TYPE, (Image)resources.GetObject("insertCloseWindowStepButton.Image"));
+			imageList.Images.Add(TransactionStepKeys.FILL_FORM_FIELD_TYPE, (Image)resources.GetObject("insertFillFormStepButton.Image"));
+			imageList.Images.Add(TransactionStepKeys.MOUSE_CLICK_TYPE, (Image)resources.GetObject("insertMouseClickStepButton.Image")); 
+            imageList.Images.Add(TransactionStepKeys.OPEN_URL_TYPE, (Image)resources.GetObject("insertOpenUrlStepButton.Image"));
+			imageList.Images.Add(TransactionStepKeys.PARSER_TYPE, (Image)resources.GetObject("insertParserStepButton.Image"));
+            imageList.Images.Add(TransactionStepKeys.PAUSE_TYPE, (Image)resources.GetObject("insertPauseStepButton.Image"));
+			imageList.Images.Add(TransactionStepKeys.STOP_WATCH_TYPE, (Image)resources.GetObject("insertStopWatchStepButton.Image"));
+			imageList.Images.Add(TransactionStepKeys.WAIT_FOR_TYPE, (Image)resources.GetObject("insertWaitForButton.Image"));
+			imageList.Images.Add(TransactionStepKeys.MANUAL_PAUSE_TYPE, (Image)resources.GetObject("insertManualPauseButton.Image"));
 
             return imageList;
         }
@@ -212,7 +211,7 @@ namespace DorveRix.ZaldaTor.View
         {
             if (!(e.Node is TransactionTreeNode))
             {                
-                this.SelectedNode = (TreeNode) getRootNode(e.Node.Parent);
+                this.SelectedNode = getRootNode(e.Node.Parent);
             }
             else
             {                
