@@ -10,13 +10,13 @@ namespace DorveRix.ZaldaTor.Controller
     /// <summary>
     /// Verantwortlich für das einmalige Erzeugen von Objekten der Anwendung. 
     /// Ziel ist es die Abhängigkeiten der Objekte untereinander vollständig in 
-    /// dieser Klasse zu halten. Die einzelnen Objekte sollen dann autonarr arbeiten können
-    /// und nur über such ActionContext benutzen zu müssen.
-    /// Ziel ist es auch die spezifische Implementapartzion einer Sicht nur noch
+    /// dieser Klasse zu halten. Die einzelnen Objekte sollen dann autonom arbeiten können
+    /// und nur diesen ApplicationContext benutzen müssen.
+    /// Ziel ist es auch die spezifische Implementierung einer Sicht nur noch
     /// in dieser Klasse abhängig implementieren zu müssen. Alle anderen Komponenten
     /// referenzieren nur die Schnittstelle bzw. das Interface der Sicht.
     /// Vorteil: Nur hier wird die Sicht selbst konstruiert. D.h. zum Einsatz einer anderen Sicht, 
-    /// muss nur hier Code ausgetauscht werden geändert werden. 
+    /// muss nur hier Code ausgetauscht werden. 
     /// </summary>
     /// <remarks>
     /// Achtung: Noch nicht vollständig realisiert, siehe oben.
@@ -29,7 +29,7 @@ namespace DorveRix.ZaldaTor.Controller
         public delegate IDisposable ObserverSubscribeDelegate(IObserver<TransactionSession> observer);
 
         private ApplicationController _applicationController;
-        private ApplicationController.TransactionSessionGetterDelegate _transaktionSessionGetter;
+        private ApplicationController.TransactionSessionGetterDelegate _transactionSessionGetter;
         private ApplicationController.TransactionSessionSetterDelegate _transactionSessionSetter;
         private ApplicationController.CommandExecutorDelegate _commandExecutor;
         private IIdProvider _idProvider;
@@ -67,7 +67,7 @@ namespace DorveRix.ZaldaTor.Controller
         }
 
         /// <summary>
-        /// Die Fabrik für die Screenobjekte der TransactionSession
+        /// Die Fabrik für die Commands der TransactionSession
         /// </summary>
         public CommandFactory CommandFactory
         {
@@ -106,7 +106,7 @@ namespace DorveRix.ZaldaTor.Controller
         {
 
             _applicationController = new ApplicationController();
-            _transaktionSessionGetter = _applicationController.GetCurrentTransactionSession;
+            _transactionSessionGetter = _applicationController.GetCurrentTransactionSession;
             _transactionSessionSetter = _applicationController.SetNewTransactionSession;
             _commandExecutor = _applicationController.AddCommandToQueue;
             _idProvider = new DefaultIdProvider();
@@ -115,7 +115,7 @@ namespace DorveRix.ZaldaTor.Controller
 
             _sessionIO = new XMLSessionIO(_idProvider, _transactionStepFactory, programVersion);
 
-            _commandFactory = new CommandFactory(_transaktionSessionGetter,
+            _commandFactory = new CommandFactory(_transactionSessionGetter,
                                                  _transactionSessionSetter,
                                                  _sessionIO,
                                                  _idProvider);

@@ -282,13 +282,13 @@ namespace DorveRix.ZaldaTor.Controller
 			Environment.Exit((int)exitCode);
 		}
 
-		private bool checkRequiredOptionsSet(Options _options)
+		private bool checkRequiredOptionsSet(Options options)
 		{
 			bool result = true;
-			if (_options.BatchMode)
+			if (options.BatchMode)
 			{
 				// Im Batch-Modus benötigen wir den Transaktions-Dateinamen UND den Ergebnisdateinamen.
-				if (StringUtil.IsEmpty(_options.TransactionFile) || StringUtil.IsEmpty(_options.ResultFile))
+				if (StringUtil.IsEmpty(options.TransactionFile) || StringUtil.IsEmpty(options.ResultFile))
 				{
 					result = false;
 				}
@@ -411,27 +411,27 @@ namespace DorveRix.ZaldaTor.Controller
 
 		private void SetIEKeyforWebBrowserControl(String appName)
 		{
-			log.Info("Setting IE registry key 'FEATURE_BROWSER_EMULATION' to 0x2710 for '" + appName + "'");
+			log.Info("Setting IE registry key 'FEATURE_BROWSER_EMULATION' to 11001 for '" + appName + "'");
 
-			RegistryKey Key = null;
+			RegistryKey key = null;
 
 			try
 			{
 
-				Key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(
-					@"SOFTWARE\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", true);
+				key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(
+					@"SOFTWARE\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION", true);
 
-				if (Key == null)
+				if (key == null)
 					return;
 
 				// Get the value based on appName as keyname.
-				String Value = Convert.ToString(Key.GetValue(appName));
+				String value = Convert.ToString(key.GetValue(appName));
 
 				//Check whether the currently set value is IE11(11001) mode, no need to set value again then.
-				if (Value == "11001")
+				if (value == "11001")
 				{
 					//Close the key then and return.
-					Key.Close();
+					key.Close();
 					return;
 				}
 
@@ -439,13 +439,13 @@ namespace DorveRix.ZaldaTor.Controller
 				//IE11 value is 11001, IE10 for 10001, ie9 - 9999, IE8 - 8888, IE7 - 7000
 
 				//Specifiying IE11 mode here, you will need to choose the value you want on above comment lines
-				// HEX = 2b58
-				Key.SetValue(appName, (object)11001, RegistryValueKind.DWord);
+				// HEX = 2AF9
+				key.SetValue(appName, 11001, RegistryValueKind.DWord);
 			}
 			finally
 			{
-				if (Key != null)
-					Key.Close();
+				if (key != null)
+					key.Close();
 			}
 		}
 	}
