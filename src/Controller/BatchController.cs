@@ -46,9 +46,9 @@ namespace DorveRix.ZaldaTor.Controller {
                 _persistentCookieDeleter.DeleteCookies();
             }
 						FileStream transactionFileInput = File.OpenRead(_transactionFile);
-						TransactionMetadata transActionMetadata = new TransactionMetadata();
-						transActionMetadata.Name = _transactionFile;
-            _commandExecutor(_commandFactory.CreateLoadTransactionCommand(new StreamWithMetadata(transActionMetadata, transactionFileInput)));
+						TransactionMetadata transactionMetadata = new TransactionMetadata();
+						transactionMetadata.Name = _transactionFile;
+            _commandExecutor(_commandFactory.CreateLoadTransactionCommand(new StreamWithMetadata(transactionMetadata, transactionFileInput)));
             _player.PlayFinished += _playFinishedHandler;
             _startTime = DateTime.Now;
             _commandExecutor(_commandFactory.CreateStartTimerCommand(_timer));
@@ -90,7 +90,6 @@ namespace DorveRix.ZaldaTor.Controller {
     public void ReportError(Exception exception) {
 	    _player.PlayFinished -= _playFinishedHandler;
 			log.Error(exception, exception);
-			String stackTrace = StringUtil.ExceptionToString(exception);
       writeResultFileThenExit(exception);
     }
 

@@ -38,7 +38,7 @@ namespace DorveRix.ZaldaTor.Controller
 
         void Reset();
 
-        ZaldaTorException AttachBrowserExceptionInfos(Exception e, long transactioStepId, bool useBeginInvoke);
+        ZaldaTorException AttachBrowserExceptionInfos(Exception e, long transactionStepId, bool useBeginInvoke);
 
         void AnswerAlert();
         void AnswerConfirm(bool confirm);

@@ -6,7 +6,7 @@ namespace DorveRix.ZaldaTor.Controller
     {
         void TrackEvent(LongDelegate pauseConsumer);
 
-        void SetTimeOflastEventToNow();
+        void SetTimeOfLastEventToNow();
 
         void Reset();
     }

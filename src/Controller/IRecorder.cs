@@ -11,7 +11,7 @@ namespace DorveRix.ZaldaTor.Controller
         void WebsiteCompleted();
         bool GetRecordingActive();
         void OpenUrl(string url);
-        void ElementClicked(HtmlElement clickedElement, int hitHumber);
+        void ElementClicked(HtmlElement clickedElement, int hitNumber);
     
         void FormFieldFilled(string fieldName,string value, int hitNumber);
         void WindowSelected(int windowIndex);

@@ -7,7 +7,7 @@ namespace DorveRix.ZaldaTor.Controller
     {
         private long? lastEvent;
 
-        private object lastEventSemphore = new Object();
+        private object lastEventSemaphore = new Object();
 
         public long? MaximumPauseMilliseconds {
             set { maximumPauseMilliseconds = value; }
@@ -20,7 +20,7 @@ namespace DorveRix.ZaldaTor.Controller
         }
 
         public virtual void TrackEvent(Utils.Delegates.LongDelegate pauseConsumer) {
-            lock(lastEventSemphore)
+            lock(lastEventSemaphore)
             {
                 long ticksNow = DateTime.Now.Ticks;
                 long msNow = DateTimeUtil.TicksToMilliseconds(ticksNow);
@@ -36,9 +36,9 @@ namespace DorveRix.ZaldaTor.Controller
             }
         }
 
-        public void SetTimeOflastEventToNow()
+        public void SetTimeOfLastEventToNow()
         {
-            lock(lastEventSemphore)
+            lock(lastEventSemaphore)
             {
                 lastEvent = DateTimeUtil.TicksToMilliseconds(DateTime.Now.Ticks);
             }
@@ -58,7 +58,7 @@ namespace DorveRix.ZaldaTor.Controller
         }
 
         public virtual void Reset() {
-            lock(lastEventSemphore)
+            lock(lastEventSemaphore)
             {
                 lastEvent = null;
             }

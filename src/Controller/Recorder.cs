@@ -52,7 +52,7 @@ namespace DorveRix.ZaldaTor.Controller
 
         public void WebsiteCompleted() {
             if(PlaybackAndRecordingState.RECORDING.Equals(_state)) {
-                _pauseTracker.SetTimeOflastEventToNow();
+                _pauseTracker.SetTimeOfLastEventToNow();
             }
         }
 
@@ -75,9 +75,9 @@ namespace DorveRix.ZaldaTor.Controller
                     _transactionStepFactory.CreateOpenUrlStep(null, url)));
         }
 
-        public void ElementClicked(HtmlElement clickedElement, int hitHumber) {
+        public void ElementClicked(HtmlElement clickedElement, int hitNumber) {
             executeIfRecordingEnabled(_commandFactory.CreateNewStepCommand(
-                    _transactionStepFactory.CreateMouseClickStep(new ElementIdentifier(clickedElement), hitHumber)));
+                    _transactionStepFactory.CreateMouseClickStep(new ElementIdentifier(clickedElement), hitNumber)));
         }
 
         public void FormFieldFilled(string fieldName, string value, int hitNumber) {

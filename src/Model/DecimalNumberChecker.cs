@@ -6,7 +6,7 @@ namespace DorveRix.ZaldaTor.Model
 {
 	public class DecimalNumberChecker : Checker<string>
 	{
-		private static readonly ILog log = LogManager.GetLogger(typeof(IntegerChecker));
+		private static readonly ILog log = LogManager.GetLogger(typeof(DecimalNumberChecker));
 
 		private bool _allowEmptyInput;
 		private double _minValue;

@@ -100,7 +100,7 @@ namespace DorveRix.ZaldaTor.Remote
 		private string _userName;
 		private string _password;
 
-		private bool _interativeModeOn;
+		private bool _interactiveModeOn;
 
 		private string _sessionId;
 
@@ -122,7 +122,7 @@ namespace DorveRix.ZaldaTor.Remote
 			_userName = null;
 			_password = null;
 
-			_interativeModeOn = true;
+			_interactiveModeOn = true;
 
 			_sessionId = null;
 		}
@@ -142,13 +142,13 @@ namespace DorveRix.ZaldaTor.Remote
 			HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 			Stream responseStream = response.GetResponseStream();
 			StreamReader reader = new StreamReader(responseStream);
-			string nextLine = reader.ReadToEnd();
+			string responseText = reader.ReadToEnd();
 			// close the reader, response and response stream objects
 			reader.Close();
 			responseStream.Close();
 			response.Close();
-			log.Debug("SG24-Response: '" + nextLine + "'");
-			return nextLine;
+			log.Debug("SG24-Response: '" + responseText + "'");
+			return responseText;
 		}
 
 		private XmlNode makeSG24Request(string command, IDictionary<string, string> parameters)
@@ -219,7 +219,7 @@ namespace DorveRix.ZaldaTor.Remote
 				XmlNode errMsgNode = getChildNode(headerNode, ERRMSG_ELEMENT_NAME, true, true);
 				throw new RequestFailedException(errorNumber, errMsgNode.InnerText);
 			}
-			XmlNode responseNode = getChildNode(interfaceNode, RESPONSE_ELEMENT_NAME, true, false);
+			getChildNode(interfaceNode, RESPONSE_ELEMENT_NAME, true, false);
 		}
 
 		private XmlDocument createRequestDoc(string command, IDictionary<string, string> parameters)
@@ -234,7 +234,7 @@ namespace DorveRix.ZaldaTor.Remote
 			if(null != _sessionId)
 			{
 				XmlElement sessionIdElement = requestDoc.CreateElement(SID_ELEMENT_NAME);
-				sessionIdElement.InnerText = _sessionId.ToString();
+				sessionIdElement.InnerText = _sessionId;
 				headerElement.AppendChild(sessionIdElement);
 			}
 
@@ -270,7 +270,7 @@ namespace DorveRix.ZaldaTor.Remote
 
 			while(triesLeft > 0 && (!loginSucceeded))
 			{
-				if(_interativeModeOn)
+				if(_interactiveModeOn)
 				{
 					LoginDialog loginDialog = new LoginDialog(_textProvider, _userName, _password);
 
@@ -358,8 +358,8 @@ namespace DorveRix.ZaldaTor.Remote
 					return null;
 				}
 
-				int maxRetrieves = 2;
-				while(!(maxRetrieves < 0))
+				int maxRetries = 2;
+				while(!(maxRetries < 0))
 				{
 					try
 					{
@@ -375,7 +375,7 @@ namespace DorveRix.ZaldaTor.Remote
 							{
 								return null;
 							}
-							maxRetrieves--;
+							maxRetries--;
 						}
 						else
 						{
@@ -483,7 +483,6 @@ namespace DorveRix.ZaldaTor.Remote
 			transactionMetadata.CreationDate = DateTime.Parse(creationNode.InnerText.Trim());
 			transactionMetadata.StepCount = int.Parse(stepsNode.InnerText.Trim());
 
-			XmlNode cDataSection = defNode.FirstChild;
 			transactionMetadata.Definition = defNode.InnerText.Trim();
 
 			return transactionMetadata;
@@ -499,7 +498,7 @@ namespace DorveRix.ZaldaTor.Remote
 			parameters.Add(NAME_ELEMENT_NAME, transactionInfo.Name);
 			parameters.Add(DEFINITION_ELEMENT_NAME, transactionInfo.Definition);
 
-			XmlNode saveTransactionResponseNode = makeSG24RequestWithLogin(COMMAND_SAVE_TRANSACTION, parameters);
+			makeSG24RequestWithLogin(COMMAND_SAVE_TRANSACTION, parameters);
 		}
 
     	public void TransmitErrorReport(string errorReport)
@@ -507,7 +506,7 @@ namespace DorveRix.ZaldaTor.Remote
 			IDictionary<string, string> parameters = new Dictionary<string, string>();
 			parameters.Add(LOG_ELEMENT_NAME, errorReport);
 
-			XmlNode errorLogSaveResponse = makeSG24RequestWithLogin(COMMAND_SAVE_ERRORLOG, parameters);
+			makeSG24RequestWithLogin(COMMAND_SAVE_ERRORLOG, parameters);
 		}
 
 		public void DeleteTransaction(string id)
@@ -515,7 +514,7 @@ namespace DorveRix.ZaldaTor.Remote
 			IDictionary<string, string> parameters = new Dictionary<string, string>();
 			parameters.Add(ID_ELEMENT_NAME, id);
 
-			XmlNode deleteTransactionResponseNode = makeSG24RequestWithLogin(COMMAND_DELETE_TRANSACTION, parameters);
+			makeSG24RequestWithLogin(COMMAND_DELETE_TRANSACTION, parameters);
 		}
 
 		#endregion

@@ -74,7 +74,7 @@ namespace DorveRix.ZaldaTor.Utils
             foreach (Control c in list)
             {
                 if (c is IAlignable) {
-                    resultList = ComputeMaximum(((IAlignable)c).AlignementValues, resultList);
+                    resultList = ComputeMaximum(((IAlignable)c).AlignmentValues, resultList);
                 }                
             }
             return resultList;
@@ -86,7 +86,7 @@ namespace DorveRix.ZaldaTor.Utils
             {
                 if (c is IAlignable)
                 {
-                    ((IAlignable)c).AlignementValues = values;
+                    ((IAlignable)c).AlignmentValues = values;
                 }                
             }            
         }

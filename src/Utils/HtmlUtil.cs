@@ -146,21 +146,21 @@ namespace DorveRix.ZaldaTor.Utils
 		public static string Normalize(string str) {
 			StringBuilder normStr = new StringBuilder();
 
-			bool spaceSkippedPrevoisly = false;
+			bool spaceSkippedPreviously = false;
             foreach (char c in str) {
                 if (char.IsLetter(c)) {
                     normStr.Append(char.ToLower(c));
-                    spaceSkippedPrevoisly = false;
+                    spaceSkippedPreviously = false;
                 } else if (char.IsWhiteSpace(c)) {
-                    if (!spaceSkippedPrevoisly) {
+                    if (!spaceSkippedPreviously) {
 					    normStr.Append(' ');
 					}
-					spaceSkippedPrevoisly = true;                    
+					spaceSkippedPreviously = true;                    
                 } else if (c == '"' || c == '\'') { //remove quotation marks                                    
-					spaceSkippedPrevoisly = false;
+					spaceSkippedPreviously = false;
 				} else {
                     normStr.Append(c);
-                    spaceSkippedPrevoisly = false;
+                    spaceSkippedPreviously = false;
                 }
 			}
 			return normStr.ToString();

@@ -9,11 +9,11 @@ namespace DorveRix.ZaldaTor.Utils
     public class PersistentCookieDeleter
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(PersistentCookieDeleter));
-        private ITextProvider _textProdiver;
+        private ITextProvider _textProvider;
         private bool _batchMode;
 
-        public PersistentCookieDeleter(ITextProvider textProdiver, bool batchMode) {
-            _textProdiver = textProdiver;
+        public PersistentCookieDeleter(ITextProvider textProvider, bool batchMode) {
+            _textProvider = textProvider;
             _batchMode = batchMode;
         }
 
@@ -30,15 +30,15 @@ namespace DorveRix.ZaldaTor.Utils
         }
 
         private void deleteCookiesClientMode() {
-            DialogResult res = MessageBox.Show(_textProdiver.GetText("dialogText_deleteCookiesPrompt"), 
-            _textProdiver.GetText("dialogTitle_deletePrompt"),
+            DialogResult res = MessageBox.Show(_textProvider.GetText("dialogText_deleteCookiesPrompt"), 
+            _textProvider.GetText("dialogTitle_deletePrompt"),
             MessageBoxButtons.YesNo,
             MessageBoxIcon.Question);
 
             if (DialogResult.Yes == res) {
                 bool success = performDeletion();
                 if (success) {
-                    MessageBox.Show(_textProdiver.GetText("dialogText_deleteCookiesSuccessful"), _textProdiver.GetText("dialogTitle_information"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(_textProvider.GetText("dialogText_deleteCookiesSuccessful"), _textProvider.GetText("dialogTitle_information"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 } else {
                     throw new ZaldaTorException("errorMessage_couldNotDeleteCookies", null, "Es konnten nicht alle cookies gelöscht werden - siehe log.");
                 }                

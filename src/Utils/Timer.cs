@@ -23,7 +23,7 @@ namespace DorveRix.ZaldaTor.Utils
             _aborted = false;
         }
 
-        public void StartAsynchroneously()
+        public void StartAsynchronously()
         {
             Thread thread = new Thread(start);
             thread.Start();

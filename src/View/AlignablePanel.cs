@@ -7,7 +7,7 @@ namespace DorveRix.ZaldaTor.View
     public class AlignablePanel :
         Panel, IAlignable
     {
-        public int[] AlignementValues
+        public int[] AlignmentValues
         {
             get
             {

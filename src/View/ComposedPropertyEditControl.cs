@@ -20,7 +20,7 @@ namespace DorveRix.ZaldaTor.View
 
         public override Property Property
         {
-            get { return (Property)_property; }
+            get { return _property; }
 
             set
             {                
@@ -30,7 +30,7 @@ namespace DorveRix.ZaldaTor.View
         }
 
 
-        public int[] AlignementValues
+        public int[] AlignmentValues
         {
             get {
                 int[] alignmentMax = AlignmentUtil.AggregateMaximum(_propertyPanel.Controls);

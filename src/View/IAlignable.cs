@@ -2,7 +2,7 @@ namespace DorveRix.ZaldaTor.View
 {
     public interface IAlignable
     {
-        int[] AlignementValues { get; set; }
+        int[] AlignmentValues { get; set; }
 
     }
 }

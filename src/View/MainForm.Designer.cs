@@ -47,7 +47,7 @@ namespace DorveRix.ZaldaTor.View {
         private ToolStripButton showInfoButton;
         private ToolStripSeparator toolStripSeparator2;
         private ToolStripDropDownButton languageButton;
-        private ToolStripButton insetPopupHandlerStepButton;
+        private ToolStripButton insertPopupHandlerStepButton;
         private ToolStripButton refreshHtmlStructureButton;
         private ToolStripButton insertManualPauseButton;
 
@@ -114,7 +114,7 @@ namespace DorveRix.ZaldaTor.View {
             this.insertParserStepButton = new System.Windows.Forms.ToolStripButton();
             this.insertCloseWindowStepButton = new System.Windows.Forms.ToolStripButton();
             this.insertStopWatchStepButton = new System.Windows.Forms.ToolStripButton();
-            this.insetPopupHandlerStepButton = new System.Windows.Forms.ToolStripButton();
+            this.insertPopupHandlerStepButton = new System.Windows.Forms.ToolStripButton();
             this.insertManualPauseButton = new System.Windows.Forms.ToolStripButton();
             this.progressBar = new System.Windows.Forms.ProgressBar();
             this.mainToolStrip.SuspendLayout();
@@ -431,7 +431,7 @@ namespace DorveRix.ZaldaTor.View {
             this.insertParserStepButton,
             this.insertCloseWindowStepButton,
             this.insertStopWatchStepButton,
-            this.insetPopupHandlerStepButton,
+            this.insertPopupHandlerStepButton,
             this.insertManualPauseButton});
             this.transactionToolStrip.Location = new System.Drawing.Point(7, 6);
             this.transactionToolStrip.Name = "transactionToolStrip";
@@ -583,17 +583,17 @@ namespace DorveRix.ZaldaTor.View {
             this.insertStopWatchStepButton.Visible = false;
             this.insertStopWatchStepButton.Click += new System.EventHandler(this.insertStopWatchStepButton_Click);
             // 
-            // insetPopupHandlerStepButton
+            // insertPopupHandlerStepButton
             // 
-            this.insetPopupHandlerStepButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.insetPopupHandlerStepButton.Image = ((System.Drawing.Image)(resources.GetObject("insetPopupHandlerStepButton.Image")));
-            this.insetPopupHandlerStepButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.insetPopupHandlerStepButton.Name = "insetPopupHandlerStepButton";
-            this.insetPopupHandlerStepButton.Size = new System.Drawing.Size(49, 36);
-            this.insetPopupHandlerStepButton.Tag = "insertStep_popupHandler";
-            this.insetPopupHandlerStepButton.Text = "PH";
-            this.insetPopupHandlerStepButton.Visible = false;
-            this.insetPopupHandlerStepButton.Click += new System.EventHandler(this.insetPopupHandlerStepButton_Click);
+            this.insertPopupHandlerStepButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.insertPopupHandlerStepButton.Image = ((System.Drawing.Image)(resources.GetObject("insertPopupHandlerStepButton.Image")));
+            this.insertPopupHandlerStepButton.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.insertPopupHandlerStepButton.Name = "insertPopupHandlerStepButton";
+            this.insertPopupHandlerStepButton.Size = new System.Drawing.Size(49, 36);
+            this.insertPopupHandlerStepButton.Tag = "insertStep_popupHandler";
+            this.insertPopupHandlerStepButton.Text = "PH";
+            this.insertPopupHandlerStepButton.Visible = false;
+            this.insertPopupHandlerStepButton.Click += new System.EventHandler(this.insertPopupHandlerStepButton_Click);
             // 
             // insertManualPauseButton
             // 
@@ -604,7 +604,7 @@ namespace DorveRix.ZaldaTor.View {
             this.insertManualPauseButton.Size = new System.Drawing.Size(46, 32);
             this.insertManualPauseButton.Text = "toolStripButton1";
             this.insertManualPauseButton.Visible = false;
-            this.insertManualPauseButton.Click += new System.EventHandler(this.toolStripButton1_Click);
+            this.insertManualPauseButton.Click += new System.EventHandler(this.insertManualPauseButton_Click);
             // 
             // progressBar
             // 

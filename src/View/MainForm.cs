@@ -52,7 +52,7 @@ namespace DorveRix.ZaldaTor.View
 
         protected bool _navigatingEventCaught;
         
-        private int? _browserTabControlSeletedIndex;
+        private int? _browserTabControlSelectedIndex;
 
         #region DllImports
 
@@ -69,9 +69,9 @@ namespace DorveRix.ZaldaTor.View
         {
             get
             {
-                if (_browserTabControlSeletedIndex.HasValue)
+                if (_browserTabControlSelectedIndex.HasValue)
                 {
-                    return _browserControls[_browserTabControlSeletedIndex.Value];
+                    return _browserControls[_browserTabControlSelectedIndex.Value];
                 }
                 else
                 {
@@ -115,7 +115,7 @@ namespace DorveRix.ZaldaTor.View
 
             _commandExecutor = new ApplicationController.CommandExecutorDelegate(_applicationController.AddCommandToQueue);
             _browserControls = new List<ZaldatorWebBrowser>();
-            _browserTabControlSeletedIndex = null;
+            _browserTabControlSelectedIndex = null;
 
             _transactionName = null;
 
@@ -251,8 +251,8 @@ namespace DorveRix.ZaldaTor.View
                 string completeExceptionString = StringUtil.ExceptionToString(error);
                 if (error is ZaldaTorException && !((ZaldaTorException)error).IsInternalError)
                 {
-                    ZaldaTorException sgex = (ZaldaTorException)error;
-                    string errorMessage = _textProvider.GetText(sgex.ErrorMessageKey, sgex.ErrorMessageParams);
+                    ZaldaTorException zaldaTorException = (ZaldaTorException)error;
+                    string errorMessage = _textProvider.GetText(zaldaTorException.ErrorMessageKey, zaldaTorException.ErrorMessageParams);
                     this.BeginInvoke(new StringDelegate(showErrorMessage), errorMessage);
                 }
                 else
@@ -494,7 +494,7 @@ namespace DorveRix.ZaldaTor.View
             _commandExecutor(_commandFactory.CreateNewStepCommand(_transactionStepFactory.CreateCloseWindowStep(null)));
         }
 
-        private void insetPopupHandlerStepButton_Click(object sender, EventArgs e)
+        private void insertPopupHandlerStepButton_Click(object sender, EventArgs e)
         {
             _commandExecutor(_commandFactory.CreateNewStepCommand(_transactionStepFactory.CreatePopupHandlerStep(null)));
         }
@@ -522,10 +522,10 @@ namespace DorveRix.ZaldaTor.View
             if (_browserTabControl.TabCount == 0)
             {
                 createNewBrowserTab();
-                _browserTabControlSeletedIndex = _browserTabControl.SelectedIndex;
+                _browserTabControlSelectedIndex = _browserTabControl.SelectedIndex;
             }
-            string Headers = "Accept: text/html,application/xhtml+xml,application/xml,*/*\r\n";
-            _browserControls[_browserTabControl.SelectedIndex].Navigate(url, "", (byte[])null, Headers);
+            string headers = "Accept: text/html,application/xhtml+xml,application/xml,*/*\r\n";
+            _browserControls[_browserTabControl.SelectedIndex].Navigate(url, "", null, headers);
             try
             {
                 Uri uri = new Uri(url);
@@ -562,9 +562,9 @@ namespace DorveRix.ZaldaTor.View
             log.Debug("Closing tab '" + tabIndex + "' (0-based) ...");
 
             // the selected tab keeps its browser when a tab before it closes: only its index moves
-            if (tabIndex < _browserTabControlSeletedIndex)
+            if (tabIndex < _browserTabControlSelectedIndex)
             {
-                _browserTabControlSeletedIndex--;
+                _browserTabControlSelectedIndex--;
             }
             _browserTabControl.Controls.RemoveAt(tabIndex);
 
@@ -673,12 +673,12 @@ namespace DorveRix.ZaldaTor.View
 
         private void browserTabControl_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (_browserTabControlSeletedIndex != null
-                    && _browserTabControlSeletedIndex != _browserTabControl.SelectedIndex)
+            if (_browserTabControlSelectedIndex != null
+                    && _browserTabControlSelectedIndex != _browserTabControl.SelectedIndex)
             {
-                _browserControls[(int)_browserTabControlSeletedIndex].Navigating -= _webBrowserNavigatingEventHandler;
-                _browserControls[(int)_browserTabControlSeletedIndex].WebsiteCompleted -= _websiteCompletedDelegate;
-                _browserControls[(int)_browserTabControlSeletedIndex].NavigateError -= _navigateErrorHandler;
+                _browserControls[(int)_browserTabControlSelectedIndex].Navigating -= _webBrowserNavigatingEventHandler;
+                _browserControls[(int)_browserTabControlSelectedIndex].WebsiteCompleted -= _websiteCompletedDelegate;
+                _browserControls[(int)_browserTabControlSelectedIndex].NavigateError -= _navigateErrorHandler;
 
                 if (!(_browserTabControl.SelectedIndex < 0))
                 {
@@ -688,7 +688,7 @@ namespace DorveRix.ZaldaTor.View
                     _recorder.WindowSelected(_browserTabControl.SelectedIndex + 1);
                 }
             }
-            _browserTabControlSeletedIndex = _browserTabControl.SelectedIndex;
+            _browserTabControlSelectedIndex = _browserTabControl.SelectedIndex;
         }
 
         private void MainForm_Navigating(object sender, WebBrowserNavigatingEventArgs e)
@@ -731,7 +731,7 @@ namespace DorveRix.ZaldaTor.View
                 webBrowser.Dispose();
             }
             _browserControls.Clear();
-            _browserTabControlSeletedIndex = null;
+            _browserTabControlSelectedIndex = null;
 
             _addressTextBox.Clear();
 
@@ -783,7 +783,7 @@ namespace DorveRix.ZaldaTor.View
             CurrentWebBrowser.RefreshHtmlListeners();
         }
 
-        private void toolStripButton1_Click(object sender, EventArgs e)
+        private void insertManualPauseButton_Click(object sender, EventArgs e)
         {
 
         }

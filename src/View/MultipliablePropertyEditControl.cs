@@ -19,19 +19,19 @@ namespace DorveRix.ZaldaTor.View
 
             set
             {
-                MultipliableProperty upcastValue = value as MultipliableProperty;
+                MultipliableProperty newProperty = value as MultipliableProperty;
                 MultipliableProperty oldProperty = _property;
 
-                _property = upcastValue;
+                _property = newProperty;
                 
-                if (upcastValue.ContainedProperties.Count == oldProperty.ContainedProperties.Count)
+                if (newProperty.ContainedProperties.Count == oldProperty.ContainedProperties.Count)
                 {
                     int index = 0;
                     foreach (Control control in Controls)
                     {
                         if (control is Panel && control.Tag != null && control.Tag is PropertyEditControl)
                         {
-                            ((PropertyEditControl)control.Tag).Property = upcastValue.ContainedProperties[index];
+                            ((PropertyEditControl)control.Tag).Property = newProperty.ContainedProperties[index];
                             index++;
                         }
                     }
@@ -44,7 +44,7 @@ namespace DorveRix.ZaldaTor.View
         }
 
         
-        public int[] AlignementValues
+        public int[] AlignmentValues
         {
             get
             {

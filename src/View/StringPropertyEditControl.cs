@@ -24,7 +24,7 @@ namespace DorveRix.ZaldaTor.View
 			}
 		}
 
-        public int[] AlignementValues
+        public int[] AlignmentValues
         {
             get { return new int[] { _textBox.Location.X }; }
             set
@@ -48,7 +48,7 @@ namespace DorveRix.ZaldaTor.View
 
         private int? _lastXAlignment;
 
-        private string _lastCommitedValue;
+        private string _lastCommittedValue;
 
         private const int HEIGHT_WITHOUT_ERROR_MESSAGE = 28;
 
@@ -60,7 +60,7 @@ namespace DorveRix.ZaldaTor.View
 			_errorMessageLabel = null;
 			_lastCheckResult = null;
             _lastXAlignment = null;
-            _lastCommitedValue = null;
+            _lastCommittedValue = null;
 
             SizeChanged += new EventHandler(StringPropertyEditControl_SizeChanged);
             _textBox.LostFocus += new EventHandler(_textBox_LostFocus);
@@ -93,9 +93,9 @@ namespace DorveRix.ZaldaTor.View
         private void _textBox_TextChanged(object sender, EventArgs e)
 		{
 			_property.Value = _textBox.Text;
-            if (!_textBox.Text.Equals(_lastCommitedValue))
+            if (!_textBox.Text.Equals(_lastCommittedValue))
             {
-                _lastCommitedValue = _textBox.Text;
+                _lastCommittedValue = _textBox.Text;
                 raiseValueChanged();
             }
 		}

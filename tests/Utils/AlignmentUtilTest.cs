@@ -14,7 +14,7 @@ namespace DorveRix.ZaldaTor.Utils {
 			this._alignementValues = alignementValues;
 		}
 		
-		public int[] AlignementValues {
+		public int[] AlignmentValues {
 			get { return _alignementValues; }
 			set { _alignementValues = value; }
 		}
@@ -83,8 +83,8 @@ namespace DorveRix.ZaldaTor.Utils {
 			parent.Controls.Add(control2);
 			
 			AlignmentUtil.UpdateAll(parent.Controls, new int[] {2, 2});
-			Assert.That(new int[] {2, 2}, Is.EqualTo(control1.AlignementValues));
-			Assert.That(new int[] {2, 2}, Is.EqualTo(control2.AlignementValues));
+			Assert.That(new int[] {2, 2}, Is.EqualTo(control1.AlignmentValues));
+			Assert.That(new int[] {2, 2}, Is.EqualTo(control2.AlignmentValues));
 		}
 
 		[Test]

@@ -24,7 +24,7 @@ namespace DorveRix.ZaldaTor.Controller.Commands {
                 case PlaybackAndRecordingState.PLAYING:
                     if (oldState.Equals(PlaybackAndRecordingState.PLAY_PAUSED) || oldState.Equals(PlaybackAndRecordingState.STEP_PLAYING)) {
                     } else {
-                        intializePlayFromBeginning();
+                        initializePlayFromBeginning();
                     }
                     if (_player.IsPlaying) {
                         log.Warn("Player is already playing, this click will be ignored!");
@@ -34,7 +34,7 @@ namespace DorveRix.ZaldaTor.Controller.Commands {
                     break;
                 case PlaybackAndRecordingState.STEP_PLAYING:
                     if (!oldState.Equals(PlaybackAndRecordingState.PLAY_PAUSED) && !oldState.Equals(PlaybackAndRecordingState.STEP_PLAYING)) {
-                        intializePlayFromBeginning();
+                        initializePlayFromBeginning();
                     }
                     if (_player.IsPlaying) {
                         log.Warn("Player is already playing, this click will be ignored!");
@@ -46,7 +46,7 @@ namespace DorveRix.ZaldaTor.Controller.Commands {
                     if (TransactionSessionGetter().Transaction.IsEmpty) {
                         _browserController.Reset();
                     } else if (!TransactionSessionGetter().Transaction.WasSuccessfullyPlayed){
-                        throw new ZaldaTorException("errorMessage_transactionNotPlayed", (string[])null, "Die Transaktion wurde noch nicht abgespielt ...");
+                        throw new ZaldaTorException("errorMessage_transactionNotPlayed", null, "Die Transaktion wurde noch nicht abgespielt ...");
                     }
                     break;
                 case PlaybackAndRecordingState.PLAY_PAUSED:
@@ -61,7 +61,7 @@ namespace DorveRix.ZaldaTor.Controller.Commands {
             TransactionSessionGetter().PRState = _newRecorderState;
         }
 
-        private void intializePlayFromBeginning() {
+        private void initializePlayFromBeginning() {
             preparePlayResults();
             _browserController.Reset();
         }

@@ -10,7 +10,7 @@ namespace DorveRix.ZaldaTor.Controller.Commands {
 
         public override void Do() {
             _timer.WaitTimeMs = TransactionSessionGetter().Transaction.TimeOutMs;
-            _timer.StartAsynchroneously();
+            _timer.StartAsynchronously();
         }
     }
 }
