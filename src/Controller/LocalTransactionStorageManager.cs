@@ -4,6 +4,7 @@ using DorveRix.ZaldaTor.Utils;
 using DorveRix.ZaldaTor.Model;
 using System.IO;
 using log4net;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.Controller
 {
@@ -33,7 +34,7 @@ namespace DorveRix.ZaldaTor.Controller
                 catch (Exception e)
                 {
                     log.Warn("File '" + dlg.FileName + "' could not be read - exception message: " + e.Message);
-                    MessageBox.Show(TextProvider.GetText("errorMessage_couldNotAccesFile"));
+                    MessageBox.Show(TextProvider.GetText(TextKeys.ERROR_MESSAGE_COULD_NOT_ACCESS_FILE));
                 }
             }
             return null;
@@ -54,7 +55,7 @@ namespace DorveRix.ZaldaTor.Controller
                 catch (Exception e)
                 {
                     log.Warn("File '" + dlg.FileName + "' could not be written - exception message: " + e.Message);
-                    MessageBox.Show(TextProvider.GetText("errorMessage_couldNotAccesFile"));
+                    MessageBox.Show(TextProvider.GetText(TextKeys.ERROR_MESSAGE_COULD_NOT_ACCESS_FILE));
                 }
             }
             return null;

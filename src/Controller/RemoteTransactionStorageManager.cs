@@ -10,6 +10,7 @@ using System.IO;
 using DorveRix.ZaldaTor.Remote;
 using DorveRix.ZaldaTor.Controller.Commands;
 using log4net;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.Controller
 {
@@ -115,8 +116,8 @@ namespace DorveRix.ZaldaTor.Controller
 							// Falls die gewählte Transaktion nicht der aktuellen entspricht, überschreiben wir eine vorhandene Transaction auf dem Server.
 							DialogResult overwriteResult =
 								MessageBox.Show(
-									TextProvider.GetText("dialogText_overwritePrompt", result.Name),
-									TextProvider.GetText("dialogTitle_overwritePrompt"),
+									TextProvider.GetText(TextKeys.DIALOG_TEXT_OVERWRITE_PROMPT, result.Name),
+									TextProvider.GetText(TextKeys.DIALOG_TITLE_OVERWRITE_PROMPT),
 									MessageBoxButtons.YesNoCancel,
 									MessageBoxIcon.Exclamation);
 

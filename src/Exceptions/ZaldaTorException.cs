@@ -1,4 +1,5 @@
 using System;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.Exceptions {
 	public class ZaldaTorException: Exception, ICloneable {
@@ -65,14 +66,14 @@ namespace DorveRix.ZaldaTor.Exceptions {
 			, String technicalMessage)
 		: base(technicalMessage) {
 		    _errorCode = errorCode;
-		    _errorMessageKey = "errorMessage_errorCode" + Enum.GetName(typeof(ErrorCode), errorCode);
+		    _errorMessageKey = TextKeys.ERROR_MESSAGE_ERROR_CODE_PREFIX + Enum.GetName(typeof(ErrorCode), errorCode);
 		    _errorMessageParams = errorMessageParams;
 	      _isInternalError = false;
 		}
 
     public ZaldaTorException(Exception e)
         : base(e.Message, e) {
-        _errorMessageKey = "errorMessage_internalError";
+        _errorMessageKey = TextKeys.ERROR_MESSAGE_INTERNAL_ERROR;
         _errorMessageParams = null;
 	      _errorCode = ErrorCode.UnkownError;
 				_isInternalError = true;

@@ -1,5 +1,6 @@
 using DorveRix.ZaldaTor.Model.TransactionSteps;
 using DorveRix.ZaldaTor.Utils;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.Model {
     public class TransactionStepFactory {
@@ -16,67 +17,67 @@ namespace DorveRix.ZaldaTor.Model {
 
         public virtual TransactionStep CreateOpenUrlStep(long? id, string url) {
             url = url == null ? "http://" : url;
-            return new OpenUrlStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_openUrl") + (StringUtil.IsEmpty(url) ? "" : " \"" + url + "\""), url);
+            return new OpenUrlStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.OPEN_URL_TYPE) + (StringUtil.IsEmpty(url) ? "" : " \"" + url + "\""), url);
         }
 
         public TransactionStep CreateMouseClickStep(long? id) {
-            return new MouseClickStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_mouseClickPlain"), _textProvider);
+            return new MouseClickStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TextKeys.MOUSE_CLICK_PLAIN_TYPE), _textProvider);
         }
 
         public TransactionStep CreateMouseClickStep(ElementIdentifier elementIdentifier, int hitNumber) {
-            return new MouseClickStep(_idProvider.NewId(), _textProvider.GetText("transactionStep_mouseClick") + " \"" + elementIdentifier.TagName + "\"", elementIdentifier.TagName, elementIdentifier.Attributes, hitNumber, _textProvider);
+            return new MouseClickStep(_idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.MOUSE_CLICK_TYPE) + " \"" + elementIdentifier.TagName + "\"", elementIdentifier.TagName, elementIdentifier.Attributes, hitNumber, _textProvider);
         }
 
         public TransactionStep CreateFillFormFieldStep(long? id) {
-            return new FillFormFieldStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_fillFormField"));
+            return new FillFormFieldStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.FILL_FORM_FIELD_TYPE));
         }
 
         public TransactionStep CreateFillFormFieldStep(string fieldName, string value, int hitNumber) {
-            return new FillFormFieldStep(_idProvider.NewId(), _textProvider.GetText("transactionStep_fillFormField") + " " + fieldName + " " + _textProvider.GetText("general_with") + " " + value, fieldName, value, hitNumber);
+            return new FillFormFieldStep(_idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.FILL_FORM_FIELD_TYPE) + " " + fieldName + " " + _textProvider.GetText(TextKeys.GENERAL_WITH) + " " + value, fieldName, value, hitNumber);
         }
 
         public TransactionStep CreateWaitForStep(long? id) {
-            return new WaitForStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_waitFor"));
+            return new WaitForStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.WAIT_FOR_TYPE));
         }
 
         public TransactionStep CreatePauseStep(long? id) {
-            return new PauseStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_pause"));
+            return new PauseStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.PAUSE_TYPE));
         }
 
         public TransactionStep CreateChangeWindowStep(long? id) {
-            return new ChangeWindowStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_changeWindow"), 1);
+            return new ChangeWindowStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.CHANGE_WINDOW_TYPE), 1);
         }
 
         public TransactionStep CreateChangeWindowStep(int windowsIndex) {
-            return new ChangeWindowStep(_idProvider.NewId(), _textProvider.GetText("transactionStep_changeWindow") + " " + windowsIndex.ToString(), windowsIndex);
+            return new ChangeWindowStep(_idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.CHANGE_WINDOW_TYPE) + " " + windowsIndex.ToString(), windowsIndex);
         }
 
         public TransactionStep CreateCloseWindowStep(long? id) {
-            return new CloseWindowStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_closeWindow"), 0);
+            return new CloseWindowStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.CLOSE_WINDOW_TYPE), 0);
         }
 
         public TransactionStep CreateCloseWindowStep(int windowsIndex) {
-            return new CloseWindowStep(_idProvider.NewId(), _textProvider.GetText("transactionStep_closeWindow") + " " + windowsIndex.ToString(), windowsIndex);
+            return new CloseWindowStep(_idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.CLOSE_WINDOW_TYPE) + " " + windowsIndex.ToString(), windowsIndex);
         }
 
         public TransactionStep CreateStopWatchStep(long? id) {
-            return new StopWatchStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_stopWatch"));
+            return new StopWatchStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.STOP_WATCH_TYPE));
         }
 
         public TransactionStep CreateCheckStep(long? id) {
-            return new CheckStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_check"));
+            return new CheckStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.CHECK_TYPE));
         }
 
         public TransactionStep CreateParserStep(long? id) {
-            return new ParserStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_parser"), _textProvider);
+            return new ParserStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.PARSER_TYPE), _textProvider);
         }
 
         public TransactionStep CreatePopupHandlerStep(long? id) {
-            return new PopupHandlerStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_popupHandler"));
+            return new PopupHandlerStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.POPUP_HANDLER_TYPE));
         }
 
         public virtual TransactionStep CreateManualPauseStep(long? id, long millis) {
-            return new ManualPauseStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText("transactionStep_manualPause"), millis);
+            return new ManualPauseStep(id.HasValue ? id.Value : _idProvider.NewId(), _textProvider.GetText(TransactionStepKeys.MANUAL_PAUSE_TYPE), millis);
         }
 
         public TransactionStep CreateStepByType(long id, string type) {

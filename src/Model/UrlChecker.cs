@@ -1,4 +1,5 @@
 using System;
+using DorveRix.ZaldaTor.resources;
 namespace DorveRix.ZaldaTor.Model
 {
 	/// <summary>
@@ -8,7 +9,7 @@ namespace DorveRix.ZaldaTor.Model
     {
         public CheckResult Check(string url) {
             if (!IsProtocolOk(url)) {
-                return new CheckResult("errorMessage_protocolMissing");
+                return new CheckResult(TextKeys.ERROR_MESSAGE_PROTOCOL_MISSING);
             }
             return new CheckResult();
         }

@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using DorveRix.ZaldaTor.View;
 using DorveRix.ZaldaTor.Exceptions;
 using DorveRix.ZaldaTor.Model;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.Remote
 {
@@ -193,7 +194,7 @@ namespace DorveRix.ZaldaTor.Remote
 			}
 			catch(WebException e)
 			{
-				throw new ZaldaTorException("errorMessage_serverConnectionFailure", null, "Problem mit der Serververbindung: " + e.GetType().Name + " " + e.Message);
+				throw new ZaldaTorException(TextKeys.ERROR_MESSAGE_SERVER_CONNECTION_FAILURE, null, "Problem mit der Serververbindung: " + e.GetType().Name + " " + e.Message);
 			}
 		}
 
@@ -313,7 +314,7 @@ namespace DorveRix.ZaldaTor.Remote
 
 			if (!loginSucceeded)
 			{
-				throw new ZaldaTorException("errorMessage_loginFailed", null, "Login nach 3 Versuchen fehlgeschlagen!");
+				throw new ZaldaTorException(TextKeys.ERROR_MESSAGE_LOGIN_FAILED, null, "Login nach 3 Versuchen fehlgeschlagen!");
 			}
 
 			XmlNode sessionIdNode = getChildNode(loginResponseNode, SID_ELEMENT_NAME, true, true);
@@ -322,12 +323,12 @@ namespace DorveRix.ZaldaTor.Remote
 
 		private ZaldaTorException handleConnectException(RequestFailedException e)
 		{
-			string errorCodeKey = "errorMessage_serverError_" + e.ErrorNumber;
+			string errorCodeKey = TextKeys.ERROR_MESSAGE_SERVER_WITH_ERRNO + e.ErrorNumber;
 			string errorCodeText = _textProvider.GetText(errorCodeKey);
 			ZaldaTorException exception;
                 if(null == errorCodeText)
 				{
-					exception = new ZaldaTorException("errorMessage_serverErrorGeneral", new string[]{e.ErrorNumber.ToString()}, e.ErrorMessage);
+					exception = new ZaldaTorException(TextKeys.ERROR_MESSAGE_SERVER_ERROR_GENERAL, new string[]{e.ErrorNumber.ToString()}, e.ErrorMessage);
 				}
 				else
 				{

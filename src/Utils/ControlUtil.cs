@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using DorveRix.ZaldaTor.Model;
 using DorveRix.ZaldaTor.Utils;
 using System.Windows.Forms;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.Utils
 {
@@ -53,11 +54,11 @@ namespace DorveRix.ZaldaTor.Utils
             listView.FullRowSelect = true;
             listView.MultiSelect = false;
             listView.Columns.Clear();
-            listView.Columns.Add(textProvider.GetText("property_name"), 216, HorizontalAlignment.Left);
-            listView.Columns.Add(textProvider.GetText("property_state"), 90, HorizontalAlignment.Left);
-            listView.Columns.Add(textProvider.GetText("property_stepCount"), 50, HorizontalAlignment.Right);
-            listView.Columns.Add(textProvider.GetText("property_creationDate"), 130, HorizontalAlignment.Right);
-            listView.Columns.Add(textProvider.GetText("property_editDate"), 130, HorizontalAlignment.Right);
+            listView.Columns.Add(textProvider.GetText(TextKeys.PROPERTY_NAME), 216, HorizontalAlignment.Left);
+            listView.Columns.Add(textProvider.GetText(TextKeys.PROPERTY_STATE), 90, HorizontalAlignment.Left);
+            listView.Columns.Add(textProvider.GetText(TextKeys.PROPERTY_STEP_COUNT), 50, HorizontalAlignment.Right);
+            listView.Columns.Add(textProvider.GetText(TextKeys.PROPERTY_CREATION_DATE), 130, HorizontalAlignment.Right);
+            listView.Columns.Add(textProvider.GetText(TextKeys.PROPERTY_EDIT_DATE), 130, HorizontalAlignment.Right);
             listView.StateImageList = new System.Windows.Forms.ImageList();
             listView.StateImageList.Images.Add(DorveRix.ZaldaTor.resources.images.transaction_notRun);
             listView.StateImageList.Images.Add(DorveRix.ZaldaTor.resources.images.transaction_run);
@@ -72,7 +73,7 @@ namespace DorveRix.ZaldaTor.Utils
                 ListViewItem item = new ListViewItem(transaction.Name);
                 item.Tag = transaction.Id;
                 item.StateImageIndex = (transaction.Run) ? 1 : 0;
-                item.SubItems.Add((transaction.Run) ? textProvider.GetText("general_monitoring") : textProvider.GetText("general_draft"));
+                item.SubItems.Add((transaction.Run) ? textProvider.GetText(TextKeys.GENERAL_MONITORING) : textProvider.GetText(TextKeys.GENERAL_DRAFT));
                 item.SubItems.Add(transaction.StepCount.ToString());
                 item.SubItems.Add(transaction.CreationDate.Value.ToString());
                 item.SubItems.Add(transaction.EditDate.Value.ToString());

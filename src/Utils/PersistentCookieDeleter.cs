@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using log4net;
 using System.IO;
 using DorveRix.ZaldaTor.Exceptions;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.Utils
 {
@@ -30,17 +31,17 @@ namespace DorveRix.ZaldaTor.Utils
         }
 
         private void deleteCookiesClientMode() {
-            DialogResult res = MessageBox.Show(_textProvider.GetText("dialogText_deleteCookiesPrompt"), 
-            _textProvider.GetText("dialogTitle_deletePrompt"),
+            DialogResult res = MessageBox.Show(_textProvider.GetText(TextKeys.DIALOG_TEXT_DELETE_COOKIES_PROMPT), 
+            _textProvider.GetText(TextKeys.DIALOG_TITLE_DELETE_PROMPT),
             MessageBoxButtons.YesNo,
             MessageBoxIcon.Question);
 
             if (DialogResult.Yes == res) {
                 bool success = performDeletion();
                 if (success) {
-                    MessageBox.Show(_textProvider.GetText("dialogText_deleteCookiesSuccessful"), _textProvider.GetText("dialogTitle_information"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(_textProvider.GetText(TextKeys.DIALOG_TEXT_DELETE_COOKIES_SUCCESSFUL), _textProvider.GetText(TextKeys.DIALOG_TITLE_INFORMATION), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 } else {
-                    throw new ZaldaTorException("errorMessage_couldNotDeleteCookies", null, "Es konnten nicht alle cookies gelöscht werden - siehe log.");
+                    throw new ZaldaTorException(TextKeys.ERROR_MESSAGE_COULD_NOT_DELETE_COOKIES, null, "Es konnten nicht alle cookies gelöscht werden - siehe log.");
                 }                
             }
         }

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using DorveRix.ZaldaTor.Utils;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.View
 {
@@ -18,18 +19,18 @@ namespace DorveRix.ZaldaTor.View
 
         public ErrorDialog(ITextProvider textProvider)
         {
-            Text = textProvider.GetText("dialogTitle_sendErrorReport");
+            Text = textProvider.GetText(TextKeys.DIALOG_TITLE_SEND_ERROR_REPORT);
             ClientSize = new Size(420, 240);
 
             Label errorOccuredLabel = new Label();
-            errorOccuredLabel.Text = textProvider.GetText("label_errorOccured");
+            errorOccuredLabel.Text = textProvider.GetText(TextKeys.LABEL_ERROR_OCCURED);
             errorOccuredLabel.Font = new Font(errorOccuredLabel.Font, FontStyle.Bold);
             errorOccuredLabel.Location = new Point(8, 8);
             errorOccuredLabel.Size = new Size(ClientSize.Width - 16, 20);
             Controls.Add(errorOccuredLabel);
 
             Label descriptionLabel = new Label();
-            descriptionLabel.Text = textProvider.GetText("label_errorDescription");
+            descriptionLabel.Text = textProvider.GetText(TextKeys.LABEL_ERROR_DESCRIPTION);
             descriptionLabel.Location = new Point(8, 32);
             descriptionLabel.Size = new Size(ClientSize.Width - 16, 20);
             Controls.Add(descriptionLabel);
@@ -41,7 +42,7 @@ namespace DorveRix.ZaldaTor.View
             _userMessageTextBox.Size = new Size(ClientSize.Width - 16, ClientSize.Height - 100);
             Controls.Add(_userMessageTextBox);
 
-            ControlUtil.AddDialogButtons(this, textProvider.GetText("button_send"), textProvider.GetText("button_cancel")).DialogResult = DialogResult.OK;
+            ControlUtil.AddDialogButtons(this, textProvider.GetText(TextKeys.BUTTON_SEND), textProvider.GetText(TextKeys.BUTTON_CANCEL)).DialogResult = DialogResult.OK;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using DorveRix.ZaldaTor.Utils;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.View
 {
@@ -24,14 +25,14 @@ namespace DorveRix.ZaldaTor.View
 
         public LoginDialog(ITextProvider textProvider, string userName, string password)
         {
-            Text = textProvider.GetText("dialogTitle_login");
+            Text = textProvider.GetText(TextKeys.DIALOG_TITLE_LOGIN);
             ClientSize = new Size(320, 120);
 
-            _userNameTextBox = addField(textProvider.GetText("label_username"), userName, 12);
-            _passwordTextBox = addField(textProvider.GetText("label_password"), password, 44);
+            _userNameTextBox = addField(textProvider.GetText(TextKeys.LABEL_USERNAME), userName, 12);
+            _passwordTextBox = addField(textProvider.GetText(TextKeys.LABEL_PASSWORD), password, 44);
             _passwordTextBox.UseSystemPasswordChar = true;
 
-            ControlUtil.AddDialogButtons(this, textProvider.GetText("button_ok"), textProvider.GetText("button_cancel")).DialogResult = DialogResult.OK;
+            ControlUtil.AddDialogButtons(this, textProvider.GetText(TextKeys.BUTTON_OK), textProvider.GetText(TextKeys.BUTTON_CANCEL)).DialogResult = DialogResult.OK;
         }
 
         private TextBox addField(string labelText, string value, int positionY)

@@ -17,6 +17,7 @@ using DorveRix.ZaldaTor.Utils.Delegates;
 using ExtendedWebBrowser;
 using log4net;
 using DorveRix.ZaldaTor;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.View
 {
@@ -211,7 +212,7 @@ namespace DorveRix.ZaldaTor.View
             updateLanguageButton(language);
             loadTexts(mainToolStrip.Items);
             loadTexts(transactionToolStrip.Items);
-            addressLabel.Text = _textProvider.GetText("label_address");
+            addressLabel.Text = _textProvider.GetText(TextKeys.LABEL_ADDRESS);
             _transactionStepEditPanel.ReloadTexts();
         }
 
@@ -264,7 +265,7 @@ namespace DorveRix.ZaldaTor.View
 
         private void showErrorMessage(string errorMessage)
         {
-            MessageBox.Show(errorMessage, _textProvider.GetText("errorMessageBoxCaption"),
+            MessageBox.Show(errorMessage, _textProvider.GetText(TextKeys.ERROR_MESSAGE_BOX_CAPTION),
                 MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
@@ -766,9 +767,9 @@ namespace DorveRix.ZaldaTor.View
 
         private void showInfoButton_Click(object sender, EventArgs e)
         {
-            MessageBox.Show(_textProvider.GetText("dialogText_about",
+            MessageBox.Show(_textProvider.GetText(TextKeys.DIALOG_TEXT_ABOUT,
                    new string[] { APP_TITLE, Program.ProgramVersion }),
-                _textProvider.GetText("dialogTitle_information"),
+                _textProvider.GetText(TextKeys.DIALOG_TITLE_INFORMATION),
                 MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DorveRix.ZaldaTor.Model;
 using DorveRix.ZaldaTor.Utils;
 using DorveRix.ZaldaTor.Utils.Delegates;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.View
 {
@@ -26,7 +27,7 @@ namespace DorveRix.ZaldaTor.View
         {
             _textProvider = textProvider;
             _deleteTransaction = deleteTransaction;
-            Text = textProvider.GetText("dialogTitle_open");
+            Text = textProvider.GetText(TextKeys.DIALOG_TITLE_OPEN);
             ClientSize = new Size(640, 360);
 
             _transactionsListView = new ListView();
@@ -38,11 +39,11 @@ namespace DorveRix.ZaldaTor.View
             ControlUtil.UpdateTransactionsListView(_transactionsListView, transactions, textProvider);
             Controls.Add(_transactionsListView);
 
-            Button openButton = ControlUtil.AddDialogButtons(this, textProvider.GetText("button_open"), textProvider.GetText("button_cancel"));
+            Button openButton = ControlUtil.AddDialogButtons(this, textProvider.GetText(TextKeys.BUTTON_OPEN), textProvider.GetText(TextKeys.BUTTON_CANCEL));
             openButton.Click += openButton_Click;
 
             Button deleteButton = new Button();
-            deleteButton.Text = textProvider.GetText("button_delete");
+            deleteButton.Text = textProvider.GetText(TextKeys.BUTTON_DELETE);
             deleteButton.Location = new Point(8, openButton.Top);
             deleteButton.Click += deleteButton_Click;
             Controls.Add(deleteButton);
@@ -63,8 +64,8 @@ namespace DorveRix.ZaldaTor.View
                 return;
             }
             ListViewItem item = _transactionsListView.SelectedItems[0];
-            DialogResult answer = MessageBox.Show(_textProvider.GetText("dialogText_deleteTransactionPrompt", item.Text),
-                _textProvider.GetText("dialogTitle_deletePrompt"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            DialogResult answer = MessageBox.Show(_textProvider.GetText(TextKeys.DIALOG_TEXT_DELETE_TRANSACTION_PROMPT, item.Text),
+                _textProvider.GetText(TextKeys.DIALOG_TITLE_DELETE_PROMPT), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (DialogResult.Yes.Equals(answer))
             {
                 _deleteTransaction((string)item.Tag);

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using DorveRix.ZaldaTor.Model;
 using DorveRix.ZaldaTor.Utils;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.View
 {
@@ -23,11 +24,11 @@ namespace DorveRix.ZaldaTor.View
 
         public SaveTransactionDialog(ITextProvider textProvider, List<TransactionMetadata> transactions)
         {
-            Text = textProvider.GetText("dialogTitle_save");
+            Text = textProvider.GetText(TextKeys.DIALOG_TITLE_SAVE);
             ClientSize = new Size(640, 360);
 
             Label nameLabel = new Label();
-            nameLabel.Text = textProvider.GetText("property_name");
+            nameLabel.Text = textProvider.GetText(TextKeys.PROPERTY_NAME);
             nameLabel.Location = new Point(8, 11);
             nameLabel.Size = new Size(80, 20);
             Controls.Add(nameLabel);
@@ -45,7 +46,7 @@ namespace DorveRix.ZaldaTor.View
             ControlUtil.UpdateTransactionsListView(_transactionsListView, transactions, textProvider);
             Controls.Add(_transactionsListView);
 
-            ControlUtil.AddDialogButtons(this, textProvider.GetText("button_save"), textProvider.GetText("button_cancel")).Click += saveButton_Click;
+            ControlUtil.AddDialogButtons(this, textProvider.GetText(TextKeys.BUTTON_SAVE), textProvider.GetText(TextKeys.BUTTON_CANCEL)).Click += saveButton_Click;
         }
 
         private void transactionsListView_SelectedIndexChanged(object sender, EventArgs e)

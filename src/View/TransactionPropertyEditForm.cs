@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DorveRix.ZaldaTor.Controller;
 using DorveRix.ZaldaTor.Model;
 using DorveRix.ZaldaTor.Utils;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.View
 {
@@ -50,9 +51,9 @@ namespace DorveRix.ZaldaTor.View
         /// </summary>
         public void Initialize()
         {
-            Text = _textProvider.GetText("dialogTitle_transactionProperties");
-            _okButton.Text = _textProvider.GetText("button_ok");
-            ((Button)CancelButton).Text = _textProvider.GetText("button_cancel");
+            Text = _textProvider.GetText(TextKeys.DIALOG_TITLE_TRANSACTION_PROPERTIES);
+            _okButton.Text = _textProvider.GetText(TextKeys.BUTTON_OK);
+            ((Button)CancelButton).Text = _textProvider.GetText(TextKeys.BUTTON_CANCEL);
 
             _propertyListCopy = PropertyUtil.CopyPropertyList(_transactionSession.Transaction.Properties);
             _rowLayouter.ClearPanel();

@@ -6,6 +6,7 @@ using DorveRix.ZaldaTor.Model;
 using DorveRix.ZaldaTor.Utils;
 using DorveRix.ZaldaTor.Utils.Delegates;
 using System.Collections.Generic;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.View
 {
@@ -103,7 +104,7 @@ namespace DorveRix.ZaldaTor.View
 			_rowLayouter.ClearPanel();
 
             Label titleLabel = new Label();
-			titleLabel.Text = _textProvider.GetText("transactionStepEditControl_title");
+			titleLabel.Text = _textProvider.GetText(TextKeys.TRANSACTION_STEP_EDIT_CONTROL_TITLE);
 			titleLabel.Font = new Font(titleLabel.Font, FontStyle.Bold);
 			titleLabel.AutoSize = true;
             titleLabel.Padding = new Padding(3, 3, 3, 3);

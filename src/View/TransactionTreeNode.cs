@@ -29,7 +29,7 @@ namespace DorveRix.ZaldaTor.View
 
         public void Update(TransactionStep transactionStep)
         {
-            Text = (transactionStep.Name == null) ? _textProvider.GetText("general_empty") : transactionStep.Name;            
+            Text = (transactionStep.Name == null) ? _textProvider.GetText(TextKeys.GENERAL_EMPTY) : transactionStep.Name;            
             ImageKey = transactionStep.GetTypeKey();
             SelectedImageKey = transactionStep.GetTypeKey();
             StateImageKey = (transactionStep.State.HasValue) ? transactionStep.State.Value.ToString() : null;

@@ -42,7 +42,7 @@ namespace DorveRix.ZaldaTor.resources {
         public const string ERROR_MESSAGE_INPUT_INVALID = "errorMessage_inputInvalid";
         public const string ERROR_MESSAGE_CORRECT_ERRORS_PROMPT = "errorMessage_correctErrorsPromt";
         public const string ERROR_MESSAGE_INPUT_IS_NO_NUMBER = "errorMessage_inputIsNoNumber";
-        public const string ERROR_MESSAGE_INPUT_MAY_NOT_BE_SMALER = "errorMessage_inputMayNotBeSmaller";
+        public const string ERROR_MESSAGE_INPUT_MAY_NOT_BE_SMALLER = "errorMessage_inputMayNotBeSmaller";
         public const string ERROR_MESSAGE_INPUT_MAY_NOT_BE_GREATER = "errorMessage_inputMayNotBeGreater";
         public const string ERROR_MESSAGE_INPUT_NUMBER_TOO_BIG = "errorMessage_inputNumberTooBig";
         public const string ERROR_MESSAGE_COULD_NOT_ACCESS_FILE = "errorMessage_couldNotAccesFile";

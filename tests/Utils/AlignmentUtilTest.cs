@@ -8,15 +8,15 @@ using DorveRix.ZaldaTor.View;
 namespace DorveRix.ZaldaTor.Utils {
 	public class AlignableControlMock : Control, IAlignable {
 
-		private int[] _alignementValues;
+		private int[] _alignmentValues;
 		
-		public AlignableControlMock(int[] alignementValues) {
-			this._alignementValues = alignementValues;
+		public AlignableControlMock(int[] alignmentValues) {
+			this._alignmentValues = alignmentValues;
 		}
 		
 		public int[] AlignmentValues {
-			get { return _alignementValues; }
-			set { _alignementValues = value; }
+			get { return _alignmentValues; }
+			set { _alignmentValues = value; }
 		}
 	}
 

@@ -3,6 +3,7 @@ using DorveRix.ZaldaTor.Exceptions;
 using DorveRix.ZaldaTor.Model;
 using DorveRix.ZaldaTor.Model.TransactionSteps;
 using log4net;
+using DorveRix.ZaldaTor.resources;
 
 namespace DorveRix.ZaldaTor.Controller.Commands {
     public class ChangePRStateCommand : TransactionSessionCommand {
@@ -46,7 +47,7 @@ namespace DorveRix.ZaldaTor.Controller.Commands {
                     if (TransactionSessionGetter().Transaction.IsEmpty) {
                         _browserController.Reset();
                     } else if (!TransactionSessionGetter().Transaction.WasSuccessfullyPlayed){
-                        throw new ZaldaTorException("errorMessage_transactionNotPlayed", null, "Die Transaktion wurde noch nicht abgespielt ...");
+                        throw new ZaldaTorException(TextKeys.ERROR_MESSAGE_TRANSACTION_NOT_PLAYED, null, "Die Transaktion wurde noch nicht abgespielt ...");
                     }
                     break;
                 case PlaybackAndRecordingState.PLAY_PAUSED:
