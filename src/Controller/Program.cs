@@ -304,7 +304,7 @@ namespace DorveRix.ZaldaTor.Controller
 			// ggf. auch für 32bit (Wow6432Node):
 			// HKEY_CURRENT_USER\SOFTWARE\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION	ZaldaTor.exe REG_DWORD 0x3a98
 			string currentProcessName = System.Diagnostics.Process.GetCurrentProcess().ProcessName + ".exe";
-			SetIEKeyforWebBrowserControl(currentProcessName);
+			SetIEKeyForWebBrowserControl(currentProcessName);
 
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
@@ -409,7 +409,7 @@ namespace DorveRix.ZaldaTor.Controller
 			return null;
 		}
 
-		private void SetIEKeyforWebBrowserControl(String appName)
+		private void SetIEKeyForWebBrowserControl(String appName)
 		{
 			log.Info("Setting IE registry key 'FEATURE_BROWSER_EMULATION' to 11001 for '" + appName + "'");
 

@@ -54,17 +54,17 @@ namespace DorveRix.ZaldaTor.Model
 
         private IList<TransactionStep> stripManualPausesFrom(IList<TransactionStep> stepList)
         {
-            IList<TransactionStep> betterList = new List<TransactionStep>();
+            IList<TransactionStep> visibleSteps = new List<TransactionStep>();
 
             foreach (TransactionStep step in stepList)
             {
                 if (!(step is ManualPauseStep))
                 {
-                    betterList.Add(step);
+                    visibleSteps.Add(step);
                 }
             }
 
-            return betterList;
+            return visibleSteps;
         }
 
         public bool IsEmpty

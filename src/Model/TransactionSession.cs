@@ -12,7 +12,7 @@ namespace DorveRix.ZaldaTor.Model
     {
         private Transaction _transaction;
         private TransactionStep _currentStep;
-        private PlaybackAndRecordingState _pRState;
+        private PlaybackAndRecordingState _prState;
 
         public Transaction Transaction
         {
@@ -37,10 +37,10 @@ namespace DorveRix.ZaldaTor.Model
         public virtual PlaybackAndRecordingState PRState
         {
             get {
-                return _pRState;
+                return _prState;
             }
             set {
-                _pRState = value;
+                _prState = value;
             }
         }
 
@@ -48,7 +48,7 @@ namespace DorveRix.ZaldaTor.Model
         {
             get
             {
-                return _pRState.Equals(PlaybackAndRecordingState.STOPPED);
+                return _prState.Equals(PlaybackAndRecordingState.STOPPED);
             }
         }
 
@@ -57,7 +57,7 @@ namespace DorveRix.ZaldaTor.Model
         {
             _transaction = new Transaction();
             _currentStep = null;
-            _pRState = PlaybackAndRecordingState.STOPPED;
+            _prState = PlaybackAndRecordingState.STOPPED;
         }
 
         public bool IsStepSelected(long id)
@@ -88,7 +88,7 @@ namespace DorveRix.ZaldaTor.Model
 		public object Clone()
 		{
 			TransactionSession clone = new TransactionSession();
-			clone._pRState = _pRState;
+			clone._prState = _prState;
 			clone._transaction = (Transaction) _transaction.Clone();
 			if(_currentStep == null) {
 			    clone._currentStep = null;
