@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using DorveRix.ZaldaTor.Model;
+using DorveRix.ZaldaTor.Model.TransactionSteps;
 using log4net;
 
 namespace DorveRix.ZaldaTor.View {
@@ -112,10 +113,10 @@ namespace DorveRix.ZaldaTor.View {
 
     public bool Contains(string type, string value) {
       bool result;
-      if ("text".Equals(type)) {
+      if (WaitForStep.TEXT.Equals(type)) {
         result = innerBodyTextSet() && _document.Body.InnerText.Contains(value);
       }
-      else if ("html".Equals(type)) {
+      else if (WaitForStep.HTML.Equals(type)) {
         result = outerBodyHtmlSet() && (Utils.HtmlUtil.Normalize(_document.Body.OuterHtml)).Contains(Utils.HtmlUtil.Normalize(value));
       }
       else

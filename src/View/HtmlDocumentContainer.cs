@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DorveRix.ZaldaTor.Controller;
 using DorveRix.ZaldaTor.Exceptions;
 using DorveRix.ZaldaTor.Model;
+using DorveRix.ZaldaTor.Model.TransactionSteps;
 using DorveRix.ZaldaTor.Utils;
 using log4net;
 using mshtml;
@@ -550,16 +551,16 @@ namespace DorveRix.ZaldaTor.View
 
             if (innerBodyTextSet())
             {
-                if ("text".Equals(checkType))
+                if (CheckStep.TEXT.Equals(checkType))
                 {
                     textChecked = _content.Body.InnerText.Contains(value);
                 }
-                else if ("regexp".Equals(checkType))
+                else if (CheckStep.REGEXP.Equals(checkType))
                 {
                     Regex regEx = new Regex(value);
                     textChecked = regEx.IsMatch(_content.Body.InnerText);
                 }
-                else if ("exclusion".Equals(checkType))
+                else if (CheckStep.EXCLUSION.Equals(checkType))
                 {
                     textChecked = !_content.Body.InnerText.Contains(value);
                 }
@@ -574,7 +575,7 @@ namespace DorveRix.ZaldaTor.View
             }
 
             // an exclusion holds only if it holds in every frame, the other checks if they hold in any frame
-            bool exclusion = "exclusion".Equals(checkType);
+            bool exclusion = CheckStep.EXCLUSION.Equals(checkType);
             foreach (HtmlDocumentContainer htmlDocumentContainer in _subFrames)
             {
                 if (exclusion)
@@ -620,11 +621,11 @@ namespace DorveRix.ZaldaTor.View
         {
             bool contained;
 
-            if ("text".Equals(type))
+            if (WaitForStep.TEXT.Equals(type))
             {
                 contained = innerBodyTextSet() && _content.Body.InnerText.Contains(value);
             }
-            else if ("html".Equals(type))
+            else if (WaitForStep.HTML.Equals(type))
             {
                 contained = outerBodyHtmlSet() && HtmlUtil.Normalize(_content.Body.OuterHtml).Contains(HtmlUtil.Normalize(value));
             }
