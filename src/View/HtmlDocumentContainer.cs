@@ -571,7 +571,7 @@ namespace DorveRix.ZaldaTor.View
             }
             else
             {
-                textChecked = false;
+                textChecked = CheckStep.EXCLUSION.Equals(checkType);
             }
 
             // an exclusion holds only if it holds in every frame, the other checks if they hold in any frame
