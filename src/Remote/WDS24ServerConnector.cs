@@ -136,18 +136,19 @@ namespace DorveRix.ZaldaTor.Remote
 			request.Method = "POST";
 			request.ContentType = "application/xml";
 			request.ContentLength = data.Length;
-			Stream requestStream = request.GetRequestStream();
-			requestStream.Write(data, 0, data.Length);
-			requestStream.Close();
+			using (Stream requestStream = request.GetRequestStream())
+			{
+				requestStream.Write(data, 0, data.Length);
+			}
 	
-			HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-			Stream responseStream = response.GetResponseStream();
-			StreamReader reader = new StreamReader(responseStream);
-			string responseText = reader.ReadToEnd();
-			// close the reader, response and response stream objects
-			reader.Close();
-			responseStream.Close();
-			response.Close();
+			string responseText;
+			// the reader, response and response stream objects are closed, also when reading fails
+			using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+			using (Stream responseStream = response.GetResponseStream())
+			using (StreamReader reader = new StreamReader(responseStream))
+			{
+				responseText = reader.ReadToEnd();
+			}
 			log.Debug("SG24-Response: '" + responseText + "'");
 			return responseText;
 		}
@@ -273,17 +274,18 @@ namespace DorveRix.ZaldaTor.Remote
 			{
 				if(_interactiveModeOn)
 				{
-					LoginDialog loginDialog = new LoginDialog(_textProvider, _userName, _password);
-
-					DialogResult loginResult = loginDialog.ShowDialog();
-					if(DialogResult.OK.Equals(loginResult))
+					using (LoginDialog loginDialog = new LoginDialog(_textProvider, _userName, _password))
 					{
-						_userName = loginDialog.UserName;
-						_password = loginDialog.Password;
-					}
-					else
-					{
-						return null;
+						DialogResult loginResult = loginDialog.ShowDialog();
+						if(DialogResult.OK.Equals(loginResult))
+						{
+							_userName = loginDialog.UserName;
+							_password = loginDialog.Password;
+						}
+						else
+						{
+							return null;
+						}
 					}
 				}
 
