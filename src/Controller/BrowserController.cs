@@ -90,7 +90,7 @@ namespace DorveRix.ZaldaTor.Controller {
     public void WaitForElement(ElementIdentifier elementIdentifier, int hitNumber, int timeoutSeconds) {
       log.Debug("Performing Wait for " + elementIdentifier.ToString() + " ...");
       checkBrowserOpen();
-      CheckElementCaller checkCaller = new CheckElementCaller(elementIdentifier, hitNumber, GetShouldStop, createDocumentAccessor(), this);
+      CheckElementCaller checkCaller = new CheckElementCaller(_variableManager.ReplacePlaceholders(elementIdentifier), hitNumber, GetShouldStop, createDocumentAccessor(), this);
       Waiter waiter = new Waiter(timeoutSeconds*1000, checkCaller.Check); 
       _waitDelegate = new NoArgumentDelegate(waiter.wait);
     }
@@ -98,7 +98,7 @@ namespace DorveRix.ZaldaTor.Controller {
     public void WaitFor(string type, string value, int timeoutSeconds) {
         log.Debug("Performing Wait for type " + type + ", value " + value + " ...");
         checkBrowserOpen();
-        CheckCaller checkCaller = new CheckCaller(type, value, GetShouldStop, createDocumentAccessor(), this);
+        CheckCaller checkCaller = new CheckCaller(type, _variableManager.ReplacePlaceholders(value), GetShouldStop, createDocumentAccessor(), this);
         Waiter waiter = new Waiter(timeoutSeconds*1000, checkCaller.Check); 
         _waitDelegate = new NoArgumentDelegate(waiter.wait);
     }

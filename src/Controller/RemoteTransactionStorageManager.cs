@@ -35,24 +35,26 @@ namespace DorveRix.ZaldaTor.Controller
 
 			if (remoteTransactions != null)
 			{
-                OpenTransactionDialog dlg = new OpenTransactionDialog(base.TextProvider, remoteTransactions, _serverConnector.DeleteTransaction);
-				DialogResult dlgResult = dlg.ShowDialog();
-
-				switch (dlgResult)
+                using (OpenTransactionDialog dlg = new OpenTransactionDialog(base.TextProvider, remoteTransactions, _serverConnector.DeleteTransaction))
 				{
-					case DialogResult.OK:
-						{
-							TransactionMetadata selected = getTransactionByName(remoteTransactions, dlg.SelectedTransactionName);
-							TransactionMetadata transaction = _serverConnector.LoadTransaction(selected.Id);
+					DialogResult dlgResult = dlg.ShowDialog();
 
-							// Hier einen StreamWithMetadata mit Informationen des Servers zurückgeben.
-							if (transaction != null)
+					switch (dlgResult)
+					{
+						case DialogResult.OK:
 							{
-								string definition = transaction.Definition;
-								result = new StreamWithMetadata(transaction, new MemoryStream(_serverConnector.Encoding.GetBytes(definition)));
+								TransactionMetadata selected = getTransactionByName(remoteTransactions, dlg.SelectedTransactionName);
+								TransactionMetadata transaction = _serverConnector.LoadTransaction(selected.Id);
+
+								// Hier einen StreamWithMetadata mit Informationen des Servers zurückgeben.
+								if (transaction != null)
+								{
+									string definition = transaction.Definition;
+									result = new StreamWithMetadata(transaction, new MemoryStream(_serverConnector.Encoding.GetBytes(definition)));
+								}
 							}
-						}
-						break;
+							break;
+					}
 				}
 			}
 			return result;
@@ -95,50 +97,52 @@ namespace DorveRix.ZaldaTor.Controller
 			TransactionMetadata result;
 
 			bool transactionNeedsToBeSelected;
-			var saveDlg = new SaveTransactionDialog(TextProvider, transactionList);
-			saveDlg.SelectedTransactionName = TransactionName;
-			do
+			using (var saveDlg = new SaveTransactionDialog(TextProvider, transactionList))
 			{
-				transactionNeedsToBeSelected = false;
-				DialogResult dlgResult = saveDlg.ShowDialog();
-				switch (dlgResult)
+				saveDlg.SelectedTransactionName = TransactionName;
+				do
 				{
-					case DialogResult.OK:
-						result = getTransactionByName(transactionList, saveDlg.SelectedTransactionName);
+					transactionNeedsToBeSelected = false;
+					DialogResult dlgResult = saveDlg.ShowDialog();
+					switch (dlgResult)
+					{
+						case DialogResult.OK:
+							result = getTransactionByName(transactionList, saveDlg.SelectedTransactionName);
 
-						if (result == null)
-						{
-							// Neue Transaktion gewählt.
-                            result = new TransactionMetadata() { Name = saveDlg.SelectedTransactionName };
-						}
-						else if (!result.Name.Equals(TransactionName))
-						{
-							// Falls die gewählte Transaktion nicht der aktuellen entspricht, überschreiben wir eine vorhandene Transaction auf dem Server.
-							DialogResult overwriteResult =
-								MessageBox.Show(
-									TextProvider.GetText(TextKeys.DIALOG_TEXT_OVERWRITE_PROMPT, result.Name),
-									TextProvider.GetText(TextKeys.DIALOG_TITLE_OVERWRITE_PROMPT),
-									MessageBoxButtons.YesNoCancel,
-									MessageBoxIcon.Exclamation);
-
-							if (DialogResult.Yes.Equals(overwriteResult))
+							if (result == null)
 							{
-								_serverConnector.DeleteTransaction(result.Id);
-                                result = new TransactionMetadata { Name = result.Name};
+								// Neue Transaktion gewählt.
+                                result = new TransactionMetadata() { Name = saveDlg.SelectedTransactionName };
 							}
-							else
+							else if (!result.Name.Equals(TransactionName))
 							{
-								result = null;
-							}
+								// Falls die gewählte Transaktion nicht der aktuellen entspricht, überschreiben wir eine vorhandene Transaction auf dem Server.
+								DialogResult overwriteResult =
+									MessageBox.Show(
+										TextProvider.GetText(TextKeys.DIALOG_TEXT_OVERWRITE_PROMPT, result.Name),
+										TextProvider.GetText(TextKeys.DIALOG_TITLE_OVERWRITE_PROMPT),
+										MessageBoxButtons.YesNoCancel,
+										MessageBoxIcon.Exclamation);
 
-                            transactionNeedsToBeSelected = !DialogResult.Yes.Equals(overwriteResult);
-						}
-						break;
-					default:
-						result = null;
-						break;
-				}
-			} while (transactionNeedsToBeSelected);
+								if (DialogResult.Yes.Equals(overwriteResult))
+								{
+									_serverConnector.DeleteTransaction(result.Id);
+                                    result = new TransactionMetadata { Name = result.Name};
+								}
+								else
+								{
+									result = null;
+								}
+
+                                transactionNeedsToBeSelected = !DialogResult.Yes.Equals(overwriteResult);
+							}
+							break;
+						default:
+							result = null;
+							break;
+					}
+				} while (transactionNeedsToBeSelected);
+			}
 
 			return result;
 		}

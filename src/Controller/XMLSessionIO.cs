@@ -132,10 +132,11 @@ namespace DorveRix.ZaldaTor.Controller
         {
             XmlWriterSettings xmlWriterSettings = CreateXmlWriterSettings();
 
-            XmlWriter writer = XmlWriter.Create(streamToWriteSession, xmlWriterSettings);
-            doc.Save(writer);
-            writer.Close();
-            streamToWriteSession.Close();
+            using (streamToWriteSession)
+            using (XmlWriter writer = XmlWriter.Create(streamToWriteSession, xmlWriterSettings))
+            {
+                doc.Save(writer);
+            }
         }
 
         private static XmlWriterSettings CreateXmlWriterSettings()
@@ -295,10 +296,11 @@ namespace DorveRix.ZaldaTor.Controller
             XmlReaderSettings settings = new XmlReaderSettings();
 
             // load document
-            XmlReader reader = XmlReader.Create(streamToReadSession, settings);
-            document.Load(reader);
-            reader.Close();
-            streamToReadSession.Close();
+            using (streamToReadSession)
+            using (XmlReader reader = XmlReader.Create(streamToReadSession, settings))
+            {
+                document.Load(reader);
+            }
 
             XmlNode root = document.DocumentElement;
             if (!TRANSACTION_TAG_NAME.Equals(root.Name))

@@ -78,10 +78,12 @@ namespace DorveRix.ZaldaTor.Controller
             _context.CommandExecutor(_context.CommandFactory.CreateCreateNewEmptySessionTransactionCommand());
             TestSupport.WaitUntil(() => session.Transaction.IsEmpty);
 
-            using (new TestSupport.DialogAnswerer(dialog => answer(dialog, "Erste")))
+            TestSupport.DialogAnswerer answerer = new TestSupport.DialogAnswerer(dialog => answer(dialog, "Erste"));
+            using (answerer)
             {
                 _context.TransactionStorageManager.LoadTransaction();
             }
+            Assert.IsTrue(answerer.Answered.Single().IsDisposed);
             TestSupport.WaitUntil(() => session.Transaction.StepList.Count == 2);
             Assert.AreEqual("Erste", session.Transaction.Metadata.Name);
         }
@@ -218,10 +220,12 @@ namespace DorveRix.ZaldaTor.Controller
                 addPauseStep();
             }
             int stored = serverTransactions().Count;
-            using (new TestSupport.DialogAnswerer(dialog => answer(dialog, name)))
+            TestSupport.DialogAnswerer answerer = new TestSupport.DialogAnswerer(dialog => answer(dialog, name));
+            using (answerer)
             {
                 _context.TransactionStorageManager.SaveTransactionAs();
             }
+            Assert.IsTrue(answerer.Answered.All(dialog => dialog.IsDisposed), "the login and save dialogs are released");
             TestSupport.WaitUntil(() => serverTransactions().Count == stored + 1 && name.Equals(session.Transaction.Metadata.Name));
         }
 

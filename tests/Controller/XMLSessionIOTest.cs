@@ -133,5 +133,18 @@ namespace DorveRix.ZaldaTor.Controller {
             Assert.AreEqual("NOK", result.SelectSingleNode("/Result/OverallResult").InnerText);
             Assert.AreEqual("-1", result.SelectSingleNode("/Result/Steps/Step/ResultCode").InnerText);
         }
+
+        [Test]
+        public void TestStreamIsClosedWhenReadingOrWritingFails() {
+            MemoryStream truncatedStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<Transaction><TransactionSteps>"));
+            Assert.Throws<System.Xml.XmlException>(() => _xmlSessionIO.ReadSession(truncatedStream));
+            Assert.IsFalse(truncatedStream.CanRead);
+
+            TransactionSession session = new TransactionSession();
+            session.Transaction.Add(_transactionStepFactory.CreateOpenUrlStep(null, "http://example.com/\u0001"), null);
+            MemoryStream outStream = new MemoryStream();
+            Assert.Throws<ArgumentException>(() => _xmlSessionIO.WriteSession(session, outStream));
+            Assert.IsFalse(outStream.CanWrite);
+        }
     }
 }

@@ -57,7 +57,7 @@ namespace DorveRix.ZaldaTor.Controller.Commands {
                     _player.Stop();
                     break;
                 default:
-                    throw new ArgumentOutOfRangeException("No idea how to handle PlaybackAndRecordingState '" + oldState + "'!");
+                    throw new ArgumentOutOfRangeException("No idea how to handle PlaybackAndRecordingState '" + _newRecorderState + "'!");
             }
             TransactionSessionGetter().PRState = _newRecorderState;
         }

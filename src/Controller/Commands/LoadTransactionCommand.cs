@@ -22,8 +22,10 @@ namespace DorveRix.ZaldaTor.Controller.Commands {
         public override void Do() {
             log.Info("Loading transaction '" + _streamToReadFrom.Metadata.Name + "' ...");
             _browserController.Reset();
-            TransactionSession session = _sessionIO.ReadSession(_streamToReadFrom.Stream);
-            _streamToReadFrom.Stream.Close();
+            TransactionSession session;
+            using (_streamToReadFrom.Stream) {
+                session = _sessionIO.ReadSession(_streamToReadFrom.Stream);
+            }
             session.Transaction.Metadata = _streamToReadFrom.Metadata;
             _transactionSessionSetter(session);
         }

@@ -19,8 +19,9 @@ namespace DorveRix.ZaldaTor.Controller.Commands {
         public override void Do() {
             TransactionSessionGetter().Transaction.Metadata = _streamToWriteOn.Metadata;
             log.Info("Saving transaction '" + _streamToWriteOn.Metadata.Name + "' ...");
-            _sessionIO.WriteSession(TransactionSessionGetter(), _streamToWriteOn.Stream);
-            _streamToWriteOn.Stream.Close();
+            using (_streamToWriteOn.Stream) {
+                _sessionIO.WriteSession(TransactionSessionGetter(), _streamToWriteOn.Stream);
+            }
             if (WritingFinished != null) {
                 WritingFinished(this, new System.EventArgs());
             }
