@@ -271,29 +271,31 @@ namespace DorveRix.ZaldaTor.View
 
         private void showErrorReportDialog(string completeExceptionString)
         {
-            ErrorDialog errorDialog = new ErrorDialog(_textProvider);
-            DialogResult dialogResult = errorDialog.ShowDialog();
-
-            if (DialogResult.OK.Equals(dialogResult))
+            using (ErrorDialog errorDialog = new ErrorDialog(_textProvider))
             {
-                StringBuilder txtErrorReport = new StringBuilder("Error in Transaction");
-                if (_transactionName != null)
-                {
-                    txtErrorReport.Append(" '" + _transactionName + "'");
-                }
-                txtErrorReport.Append("\n\n");
-                txtErrorReport.Append("UserMessage:\n");
-                txtErrorReport.Append(errorDialog.UserMessage);
-                txtErrorReport.Append("\n\n");
-                txtErrorReport.Append("Exception:\n");
-                txtErrorReport.Append(completeExceptionString);
-                txtErrorReport.Append("\n\n");
-                txtErrorReport.Append("\n\n");
-                txtErrorReport.Append("Log:\n");
-                txtErrorReport.Append(Program.GetSessionLog());
-                txtErrorReport.Append("\n\n");
+                DialogResult dialogResult = errorDialog.ShowDialog();
 
-                _serverConnector.TransmitErrorReport(txtErrorReport.ToString());
+                if (DialogResult.OK.Equals(dialogResult))
+                {
+                    StringBuilder txtErrorReport = new StringBuilder("Error in Transaction");
+                    if (_transactionName != null)
+                    {
+                        txtErrorReport.Append(" '" + _transactionName + "'");
+                    }
+                    txtErrorReport.Append("\n\n");
+                    txtErrorReport.Append("UserMessage:\n");
+                    txtErrorReport.Append(errorDialog.UserMessage);
+                    txtErrorReport.Append("\n\n");
+                    txtErrorReport.Append("Exception:\n");
+                    txtErrorReport.Append(completeExceptionString);
+                    txtErrorReport.Append("\n\n");
+                    txtErrorReport.Append("\n\n");
+                    txtErrorReport.Append("Log:\n");
+                    txtErrorReport.Append(Program.GetSessionLog());
+                    txtErrorReport.Append("\n\n");
+
+                    _serverConnector.TransmitErrorReport(txtErrorReport.ToString());
+                }
             }
         }
 
@@ -607,7 +609,11 @@ namespace DorveRix.ZaldaTor.View
 
             webBrowser.ProgressChanged += new WebBrowserProgressChangedEventHandler(webBrowser_ProgressChanged);
             webBrowser.UrlChanged += new ZaldatorWebBrowser.UrlChangedEventHandler(webBrowser_UrlChanged);
-            initializeWebbrowserEvents(webBrowser);
+            // later tabs get their handlers when browserTabControl_SelectedIndexChanged selects them
+            if (_browserControls.Count == 1)
+            {
+                initializeWebbrowserEvents(webBrowser);
+            }
 
             IWebBrowser2 webBrowser2 = webBrowser.ActiveXInstance as IWebBrowser2;
 
@@ -781,7 +787,10 @@ namespace DorveRix.ZaldaTor.View
 
         private void refreshHtmlStructureButton_Click(object sender, EventArgs e)
         {
-            CurrentWebBrowser.RefreshHtmlListeners();
+            if (CurrentWebBrowser != null)
+            {
+                CurrentWebBrowser.RefreshHtmlListeners();
+            }
         }
 
         private void insertManualPauseButton_Click(object sender, EventArgs e)

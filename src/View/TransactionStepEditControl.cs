@@ -71,7 +71,7 @@ namespace DorveRix.ZaldaTor.View
                 _transactionStepId = null;
                 _currentStepName = null;
                 _propertyListCopy = null;
-                Controls.Clear();
+                clearAndDisposeControls();
             }
             else
             {
@@ -88,9 +88,20 @@ namespace DorveRix.ZaldaTor.View
                 {
                     // renew control:
                     _propertyListCopy = PropertyUtil.CopyPropertyList(session.CurrentStep.Properties);
-                    Controls.Clear();
+                    clearAndDisposeControls();
                     renewControls();
                 }
+            }
+        }
+
+        private void clearAndDisposeControls()
+        {
+            Control[] oldControls = new Control[Controls.Count];
+            Controls.CopyTo(oldControls, 0);
+            Controls.Clear();
+            foreach (Control control in oldControls)
+            {
+                control.Dispose();
             }
         }
 
@@ -106,6 +117,7 @@ namespace DorveRix.ZaldaTor.View
             Label titleLabel = new Label();
 			titleLabel.Text = _textProvider.GetText(TextKeys.TRANSACTION_STEP_EDIT_CONTROL_TITLE);
 			titleLabel.Font = new Font(titleLabel.Font, FontStyle.Bold);
+			titleLabel.Disposed += delegate { titleLabel.Font.Dispose(); };
 			titleLabel.AutoSize = true;
             titleLabel.Padding = new Padding(3, 3, 3, 3);
 			_rowLayouter.AddControl(titleLabel);
@@ -156,6 +168,7 @@ namespace DorveRix.ZaldaTor.View
         {
             if (_propertyListCopy != null)
             {
+                clearAndDisposeControls();
                 renewControls();
             }
         }

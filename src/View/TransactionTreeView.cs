@@ -54,7 +54,7 @@ namespace DorveRix.ZaldaTor.View
 
         private void TransactionTreeView_DragOver(object sender, DragEventArgs e)
         {
-            if (_allowModification)
+            if (_allowModification && e.Data.GetDataPresent(typeof(TransactionTreeNode)))
             {
                 e.Effect = DragDropEffects.Move;
             }
@@ -240,7 +240,7 @@ namespace DorveRix.ZaldaTor.View
                     predecessorId = null;
                     
                 } else if (index == 0) { //first node
-                    predecessorId = ((TransactionTreeNode)Nodes[0]).TransactionStepId;
+                    predecessorId = ((TransactionTreeNode)Nodes[1]).TransactionStepId;
                 } else { //all other nodes
                     predecessorId = ((TransactionTreeNode)Nodes[index - 1]).TransactionStepId;
                 }

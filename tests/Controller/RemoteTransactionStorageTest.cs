@@ -189,11 +189,13 @@ namespace DorveRix.ZaldaTor.Controller
         [Test]
         public void TestErrorReportIsStoredByTheServer()
         {
-            using (new TestSupport.DialogAnswerer(dialog => answer(dialog, null)))
+            TestSupport.DialogAnswerer answerer = new TestSupport.DialogAnswerer(dialog => answer(dialog, null));
+            using (answerer)
             {
                 _context.MainForm.OnError(new InvalidOperationException("Unerwarteter Fehler"));
                 TestSupport.WaitUntil(() => Directory.GetFiles(_dataDir, "errorlog-*").Length == 1);
             }
+            Assert.IsTrue(answerer.Answered.All(dialog => dialog.IsDisposed));
             string report = File.ReadAllText(Directory.GetFiles(_dataDir, "errorlog-*").Single());
             StringAssert.Contains("UserMessage:\nIch habe gespeichert.", report);
             StringAssert.Contains("Unerwarteter Fehler", report);
