@@ -30,7 +30,7 @@ namespace DorveRix.ZaldaTor.Utils
 
         public void SetVariable(String name, String value)
         {
-            _variables.Add(name, value);
+            _variables[name] = value;
         }
 
         public String ReplacePlaceholders(String str)
@@ -40,17 +40,14 @@ namespace DorveRix.ZaldaTor.Utils
                 return null;
             }
 
-            // handle the case that the string starts with a placeholder
-            // because Split cuts the empty in the beginning away as it requires at least one character of the delimitor in the beginning
-            bool startsWithPlaceholder = str.StartsWith(_PLACEHOLDER_BEGIN_STRING);
-
-            String[] strPieces = str.Split(new String[] { _PLACEHOLDER_BEGIN_STRING }, StringSplitOptions.RemoveEmptyEntries);
+            // Split keeps the empty pieces, so the first piece is the text before the first placeholder (empty if the string starts with one)
+            String[] strPieces = str.Split(new String[] { _PLACEHOLDER_BEGIN_STRING }, StringSplitOptions.None);
 
             String ret = "";
 
             for (int i = 0; i < strPieces.Count(); i++)
             {
-                if (i > 0 | startsWithPlaceholder)
+                if (i > 0)
                 {
                     // replace the contained variables with their values
                     if (strPieces[i].Contains(_PLACEHOLDER_END_STRING))

@@ -14,6 +14,8 @@ namespace DorveRix.ZaldaTor.Utils {
         public void TestSetVariable() {            
             _variableManager.SetVariable("testName", "testValue");
             Assert.AreEqual("testValue", _variableManager.Variables["testName"]);
+            _variableManager.SetVariable("testName", "newValue");
+            Assert.AreEqual("newValue", _variableManager.Variables["testName"]);
         }
 
         [Test]
@@ -35,6 +37,9 @@ namespace DorveRix.ZaldaTor.Utils {
             Assert.AreEqual("-testName-", _variableManager.ReplacePlaceholders("-testName-"));
             Assert.AreEqual("-${testName-", _variableManager.ReplacePlaceholders("-${testName-"));
             Assert.AreEqual("-testValue-${testName1", _variableManager.ReplacePlaceholders("-${testName}-${testName1"));
+            Assert.AreEqual("-${", _variableManager.ReplacePlaceholders("-${"));
+            Assert.AreEqual("-${testValue-", _variableManager.ReplacePlaceholders("-${${testName}-"));
+            Assert.AreEqual("testValue-", _variableManager.ReplacePlaceholders("${testName}-"));
         }
     }
 }
