@@ -93,7 +93,7 @@ namespace DorveRix.ZaldaTor {
             foreach (ComposedProperty attributeProperty in attributesProperty.ContainedProperties) {
                 string name = ((AtomicProperty<string>) attributeProperty.GetContainedProperty(PropertyKeys.TransactionStepProperty_attributeName)).Value;
                 if (!StringUtil.IsEmpty(name)) {
-                    ret.Add(name, ((AtomicProperty<string>) attributeProperty.GetContainedProperty(PropertyKeys.TransactionStepProperty_value)).Value);
+                    ret[name] = ((AtomicProperty<string>) attributeProperty.GetContainedProperty(PropertyKeys.TransactionStepProperty_value)).Value;
                 }
             }
             return ret;

@@ -77,6 +77,13 @@ namespace DorveRix.ZaldaTor.Utils {
             Assert.AreEqual(2, attributesDictionary.Count);
             Assert.AreEqual("value1", attributesDictionary["attr1"]);
             Assert.AreEqual("value2", attributesDictionary["attr2"]);
+
+            // the same attribute name in two rows: the later row holds
+            ((AtomicProperty<string>) attributeProperty2.GetContainedProperty(
+                "transactionStepProperty_attributeName")).Value = "attr1";
+            attributesDictionary = PropertyUtil.AttributesPropertyToDictionary(attributesProperty);
+            Assert.AreEqual(1, attributesDictionary.Count);
+            Assert.AreEqual("value2", attributesDictionary["attr1"]);
         }
 
         [Test]
