@@ -34,7 +34,7 @@ namespace DorveRix.ZaldaTor.Model {
         }
 
         public override Property CloneWithoutChildren() {
-            return new AtomicProperty<T>(Key, _value, _checker);
+            return new AtomicProperty<T>(Key, _value, _checker) { Editable = _editable };
         }
 
         public override object Clone() {

@@ -8,7 +8,8 @@ namespace DorveRix.ZaldaTor.Utils {
 
         [Test]
         public void TestCopyPropertyListNotEmpty() {
-            Property originalProperty1 = new AtomicProperty<string>("key1", "value1", new PeacefulChecker<string>());
+            AtomicProperty<string> originalProperty1 = new AtomicProperty<string>("key1", "value1", new PeacefulChecker<string>());
+            originalProperty1.Editable = false;
             Property originalProperty2 = new AtomicProperty<string>("key2", "value2", new PeacefulChecker<string>());
             IList<Property> originalPropertyList = new List<Property>();
             originalPropertyList.Add(originalProperty1);
@@ -18,6 +19,7 @@ namespace DorveRix.ZaldaTor.Utils {
             Assert.AreEqual(2, copiedPropertyList.Count);
             Assert.AreEqual(originalProperty1, copiedPropertyList[0]);
             Assert.AreNotSame(originalProperty1, copiedPropertyList[0]);
+            Assert.IsFalse(((AtomicProperty<string>) copiedPropertyList[0]).Editable);
             Assert.AreEqual(originalProperty2, copiedPropertyList[1]);
             Assert.AreNotSame(originalProperty2, copiedPropertyList[1]);
         }
