@@ -56,7 +56,7 @@ namespace DorveRix.ZaldaTor.Model {
         }
 
         public void SetAttributeValue(string key, string value) {
-            _attributes.Add(key.ToLower(), value);
+            _attributes[key.ToLower()] = value;
         }
 
         public string GetAttributeValue(string key) {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using DorveRix.ZaldaTor.Model;
 using NUnit.Framework;
 
 namespace DorveRix.ZaldaTor.Utils {
@@ -40,6 +42,15 @@ namespace DorveRix.ZaldaTor.Utils {
             Assert.AreEqual("-${", _variableManager.ReplacePlaceholders("-${"));
             Assert.AreEqual("-${testValue-", _variableManager.ReplacePlaceholders("-${${testName}-"));
             Assert.AreEqual("testValue-", _variableManager.ReplacePlaceholders("${testName}-"));
+        }
+
+        [Test]
+        public void TestReplacePlaceholdersInElementIdentifierWithAttributeNamesDifferingInCase() {
+            _variableManager.SetVariable("testName", "testValue");
+            IDictionary<string, string> attributes = new Dictionary<string, string> { { "ID", "first" }, { "id", "${testName}" } };
+
+            ElementIdentifier replaced = _variableManager.ReplacePlaceholders(new ElementIdentifier("a", attributes));
+            Assert.AreEqual("testValue", replaced.GetAttributeValue("id"));
         }
     }
 }
